@@ -1,0 +1,217 @@
+using UnityEngine;
+using System.Threading;
+using System.Net;
+using System.Net.Sockets;
+using System;
+using System.Text;
+
+public class Operate
+{
+    public int id;
+    public string x = "0", y = "0", z = "0";
+}
+
+/// <summary>
+/// 局域网联机管理器
+/// </summary>
+public class LocalNetManager : Singleton<LocalNetManager>
+{
+    public ClientType clientType;
+
+    Thread clientSocketThread; //TCP的通信线程
+    TcpClient tcpclient; //TCP 客户端
+    TcpListener tcplisten; //TCP 监听器
+    NetworkStream steam;
+    Client client = new Client(); //udp client，接收广播
+    Server server = new Server();//udp server，向外广播
+
+    private int port = 6678;
+
+    #region 客户端方法
+    /// <summary>
+    /// 开启对远程客户端的监听
+    /// </summary>
+    public void StartClient()
+    {
+        client.Start();
+    }
+    /// <summary>
+    /// 关闭监听
+    /// </summary>
+    public void CloseClient()
+    {
+        client.Close();
+        if (steam != null)
+        {
+            steam.Close();
+        }
+        if (tcpclient != null)
+        {
+            tcpclient.Close();
+        }
+    }
+    #endregion
+
+    #region 服务器方法
+    /// <summary>
+    /// 启动服务器
+    /// </summary>
+    public void StartServer()
+    {
+        server.StartServer();
+
+        CloseRoomListener();
+        CloseHostServer();
+
+        if (clientSocketThread == null || !clientSocketThread.IsAlive)
+        {
+            clientSocketThread = new Thread(StartHostServer);
+            clientSocketThread.IsBackground = true;
+            clientSocketThread.Start();
+        }
+    }
+
+    /// <summary>
+    /// 连接到服务器
+    /// </summary>
+    /// <param name="room"></param>
+    public void ConnectToHost(RoomInfo room)
+    {
+        CloseHostServer();
+        CloseRoomListener();
+
+        if (clientSocketThread == null || !clientSocketThread.IsAlive)
+        {
+            clientSocketThread = new Thread(() =>
+            {
+                tcpclient = new TcpClient(room.Ip, port);
+                while (true)
+                {
+                    steam = tcpclient.GetStream();
+                    Byte[] recvBytes = new Byte[1024];
+                    int bytes = steam.Read(recvBytes, 0, 1024);
+                    if (bytes > 0)
+                    {
+                        string recvStr = Encoding.UTF8.GetString(recvBytes, 0, bytes);
+                        GameMgr.instance.ProcessSyncMsg(recvStr);
+                    }
+                }
+
+            });
+            clientSocketThread.IsBackground = true;
+            clientSocketThread.Start();
+        }
+    }
+
+    /// <summary>
+    /// 启动主机服务器
+    /// </summary>
+    public void StartHostServer()
+    {
+        tcplisten = new TcpListener(IPAddress.Any, port);
+        tcplisten.Start();
+        Debug.Log("waiting for a client");
+        tcpclient = tcplisten.AcceptTcpClient();
+        Debug.Log("Client connect");
+        //关闭 udpserver
+        CloseUdpServer();
+        //处理接受到的消息
+        while (true)
+        {
+            steam = tcpclient.GetStream();
+            Byte[] recvBytes = new Byte[1024];
+            int bytes = steam.Read(recvBytes, 0, 1024);
+            if (bytes > 0)
+            {
+                string recvStr = Encoding.UTF8.GetString(recvBytes, 0, bytes);
+                GameMgr.instance.ProcessSyncMsg(recvStr);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 关闭主机服务器
+    /// </summary>
+    public void CloseHostServer()
+    {
+        if (clientSocketThread != null)
+        {
+            clientSocketThread.Abort();
+        }
+        if (tcpclient != null)
+        {
+            tcpclient.Close();
+        }
+        if (tcplisten != null)
+        {
+            tcplisten.Stop();
+        }
+        if (steam != null)
+        {
+            steam.Close();
+        }
+    }
+
+    /// <summary>
+    /// 关闭房间监听
+    /// </summary>
+    public void CloseRoomListener()
+    {
+        //关闭客户端连接TCP
+        CloseHostServer();
+    }
+    #endregion
+
+
+    /// <summary>
+    /// 关闭服务器
+    /// </summary>
+    public void CloseServer()
+    {
+        //关闭PC服务器upd服务器
+        CloseUdpServer();
+        //关闭TCP服务器连接
+        CloseHostServer();
+
+        RoomManager.instance.ClearRoom();
+    }
+
+
+    /// <summary>
+    /// 关闭UDP广播
+    /// </summary>
+    void CloseUdpServer()
+    {
+        server.Close();
+    }
+
+    /// <summary>
+    /// 发送网络消息
+    /// </summary>
+    /// <param name="str"></param>
+    public void SendMsg(string str)
+    {
+        if (tcpclient != null && tcpclient.Connected)
+        {
+            steam = tcpclient.GetStream();
+            Byte[] sendBytes = Encoding.UTF8.GetBytes(str);
+            steam.Write(sendBytes, 0, sendBytes.Length);
+            steam.Flush();
+        }
+    }
+
+    /// <summary>
+    /// 发送更新数据
+    /// </summary>
+    /// <param name="str"></param>
+    public void SendOperateData(string str)
+    {
+        str += "|";
+        //处理本地数据
+        if (GameMgr.instance.PlayType == PlayType.SinglePlayer || GameMgr.instance.PlayType == PlayType.Host)
+        {
+            GameMgr.instance.ProcessSyncMsg(str);
+        }
+        SendMsg(str);
+    }
+}

@@ -1,0 +1,105 @@
+using UnityEngine;
+
+public class VSPlayerBowlManage : MonoBehaviour
+{
+    [Tooltip("保龄球数组 从大到小排列")]
+    public GameObject[] bottles;
+    private Vector3[] bottlesDefaultVector;//撞击一次重置的位置
+
+    Vector3 defaultRotation = Vector3.zero;
+
+    private void Awake()
+    {
+        Init();
+    }
+
+    private void OnEnable()
+    {
+        EventsManage.GetInstance().AttachEvent(EventsKey.BottleClear, ClearDownBottle);
+        EventsManage.GetInstance().AttachEvent(EventsKey.BottleReset, ResetSurplus);
+    }
+
+    private void OnDisable()
+    {
+        EventsManage.GetInstance().DetachEvent(EventsKey.BottleClear, ClearDownBottle);
+        EventsManage.GetInstance().DetachEvent(EventsKey.BottleReset, ResetSurplus);
+    }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+
+    }
+
+    void Init()
+    {
+        bottlesDefaultVector = new Vector3[bottles.Length];
+        for (int i = 0; i < bottles.Length; i++)
+        {
+            // Records world positions, but ResetSurplus writes them back as local positions, so
+            // the two only agree if the parent sits at the world origin.
+            bottlesDefaultVector[i] = bottles[i].transform.position;
+        }
+    }
+
+    void ClearDownBottle(object data)
+    {
+        foreach (var item in bottles)
+        {
+            // Fallen pins are only hidden here; their isScore flag stays true.
+            if (item.GetComponent<VSPlayerBowl>().isScore)
+            {
+                item.SetActive(false);
+            }
+        }
+    }
+
+    void ResetSurplus(object data)
+    {
+        for (int i = 0; i < bottles.Length; i++)
+        {
+            // Only standing pins are moved back; hidden fallen pins keep their last pose.
+            if (!bottles[i].GetComponent<VSPlayerBowl>().isScore)
+            {
+                bottles[i].transform.localPosition = bottlesDefaultVector[i];
+                bottles[i].transform.localRotation = Quaternion.Euler(defaultRotation);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 获取还未撞倒的保龄球的最小索引
+    /// </summary>
+    /// <returns></returns>
+    public int GetUnDownBottle()
+    {
+        int min = 0;
+        // Scans from index 9 down and assumes at least ten pins; when all have fallen it returns
+        // 0, the same as when only pin 0 stands.
+        for (int i = 9; i > -1; i--)
+        {
+            if (!bottles[i].GetComponent<VSPlayerBowl>().isScore)
+            {
+                min = i;
+                break;
+            }
+        }
+        return min;
+    }
+
+    public int GetUnDownBottleNumber()
+    {
+        int value = 0;
+        for (int i = 0; i < bottles.Length; i++)
+        {
+            if (!bottles[i].GetComponent<VSPlayerBowl>().isScore)
+            {
+                value++;
+            }
+        }
+        return value;
+    }
+}
