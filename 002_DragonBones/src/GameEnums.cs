@@ -68,7 +68,8 @@ public enum PlayType
 {
     None = 0,
     Host = 1,
-    Guest = 2
+    Guest = 2,
+    SinglePlayer = 3
 }
 
 public enum RewardType

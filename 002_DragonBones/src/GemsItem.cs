@@ -43,8 +43,8 @@ public class GemsItem : MonoBehaviour {
                 case "Get":
                 GlobalVariable.iapIndex = index;
                 SoundManage.Instance.BtnClick();
-                AdUnionPlugin.Adunion4Unity.Instance.Pay(index, ProductConfig.gems[index].gemsId);
-                AdUnionPlugin.AdPayCallback.Instance.SetCallback(EventListener.instance.PurchaseSuccess);
+                Adunion4Unity.Instance.Pay(index, ProductConfig.gems[index].gemsId);
+                AdPayCallback.Instance.SetCallback(EventListener.instance.PurchaseSuccess);
                 break;
         }
     }

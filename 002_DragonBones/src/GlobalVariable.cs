@@ -20,6 +20,7 @@ public static class GlobalVariable
     /// Maximum pins knocked down in one round, i.e. a full rack of ten.
     /// </summary>
     public const int Round_Max_Score = 10;//每轮最大分数
+    public const int ZERO = 0, ONE = 1, TWO = 2, THREE = 3, TEN = 10;
     //整体的缩放比例
     public static float scaleX;
     /// <summary>

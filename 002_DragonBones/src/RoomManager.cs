@@ -35,7 +35,7 @@ public class RoomManager : Singleton<RoomManager>
     /// <param name="Ip"></param>
     public void AddRoom(string name,string Ip)
     {
-        Util.Log("Find room:{0},Ip:{1}", name, Ip);
+        Utils.Log("Find room:{0},Ip:{1}", name, Ip);
         RoomInfo roomInfo = new RoomInfo(name, Ip);
         if (!m_roomInfo.Exists(r => r.name == name && r.Ip == Ip))
         {

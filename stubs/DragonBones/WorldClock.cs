@@ -1,0 +1,8 @@
+// Stand-in for the DragonBones runtime: the clock type named by the project's IAnimateble. Nothing
+// here calls on it.
+namespace DragonBones
+{
+    public class WorldClock
+    {
+    }
+}
