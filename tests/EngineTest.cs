@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,8 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         HostLoop.Reset();
+        // A fresh start: the ad wrapper makes its callback objects again.
+        typeof(Adunion4Unity).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         HostLoop.PersistentDataPath = dataPath;
         Directory.CreateDirectory(dataPath);
         GameData.Load();

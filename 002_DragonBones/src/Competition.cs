@@ -232,7 +232,7 @@ public class Competition : MonoBehaviour {
     IEnumerator SerachPlayer()
     {
 
-        string url = "http://203.0.113.10:8080/v1/facebookUsers/selectRandom?userCount=1";
+        string url = GlobalVariable.usersServer + "/v1/facebookUsers/selectRandom?userCount=1";
        
         UnityWebRequest request = UnityWebRequest.Get(url);
         request.timeout = 2;

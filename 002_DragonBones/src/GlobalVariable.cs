@@ -37,6 +37,8 @@ public static class GlobalVariable
     //lan
     public const int MAXConnect = 1;
     public const int LANPort = 12500;
+    //局域网广播地址
+    public static System.Net.IPAddress lanBroadcast = System.Net.IPAddress.Broadcast;
     public static Player battlePlayer;
     public static int lanSceneIndex;
     public static string lanRoomName;
@@ -46,6 +48,8 @@ public static class GlobalVariable
     public const string SERVER_PLAYER_JOIN = "Player join success,game will start in 3 seconds.";
     public const string CLIENT_JOIN = "connected success,game will start";
     public const string OPPONENT_EXIT = "The opponent has retired from the game";
+    //vs 匹配玩家的服务器
+    public static string usersServer = "http://203.0.113.10:8080";
     //vs
     public static Battle vsBattle;
     public static int VSPlayerIndex;

@@ -42,7 +42,7 @@ public class Server
                 {
                     Thread.Sleep(500);
                     byte[] bytes = System.Text.Encoding.Unicode.GetBytes(m_matchMsg +"|"+ GlobalVariable.lanRoomName);
-                    serverUdp.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Broadcast, port));
+                    serverUdp.Send(bytes, bytes.Length, new IPEndPoint(GlobalVariable.lanBroadcast, port));
                 }
             }
             catch (Exception)

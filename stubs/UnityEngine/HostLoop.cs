@@ -127,6 +127,7 @@ namespace UnityEngine
             touches.Clear();
             axes.Clear();
             Acceleration = Vector3.zero;
+            Reachability = null;
         }
 
         /// <summary>What the engine's UnitySendMessage does: delivered on the main thread at the next frame.</summary>
@@ -233,7 +234,7 @@ namespace UnityEngine
             if (b.gameObject.activeInHierarchy) b.Activate();
         }
 
-        static void Guard(Action a)
+        internal static void Guard(Action a)
         {
             try
             {
@@ -241,8 +242,9 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Errors.Add(e);
-                Debug.LogError(e);
+                Exception thrown = e is TargetInvocationException ? e.InnerException : e;
+                Errors.Add(thrown);
+                Debug.LogError(thrown);
             }
         }
 
@@ -253,17 +255,7 @@ namespace UnityEngine
             if (m == null) return null;
             object result = null;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
-            Guard(() =>
-            {
-                try
-                {
-                    result = m.Invoke(target, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    throw e.InnerException;
-                }
-            });
+            Guard(() => result = m.Invoke(target, args));
             return result;
         }
 

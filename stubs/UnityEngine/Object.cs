@@ -481,16 +481,8 @@ namespace UnityEngine
             }
             else if (waiting is AsyncOperation && !((AsyncOperation)waiting).isDone) return;
             else if (waiting is Coroutine && !((Coroutine)waiting).done) return;
-            bool more;
-            try
-            {
-                more = routine.MoveNext();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e);
-                more = false;
-            }
+            bool more = false;
+            HostLoop.Guard(() => more = routine.MoveNext());
             if (!more)
             {
                 done = true;

@@ -153,6 +153,11 @@ namespace UnityEngine.UI
         }
     }
 
+    public class InputField : Behaviour
+    {
+        public string text = string.Empty;
+    }
+
     public class Button : Behaviour
     {
         public bool interactable = true;
