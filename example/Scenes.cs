@@ -87,7 +87,7 @@ public static class Scenes
         config._pins = new List<ProductConfig.PinProperty>
         {
             new ProductConfig.PinProperty { pinName = "Classic Pin", coinsBuff = 0f, unlockType = UnlockType.COINS, unlockPrice = 0 },
-            new ProductConfig.PinProperty { pinName = "Gold Pin", coinsBuff = 0.1f, unlockType = UnlockType.COINS, unlockPrice = 3000 },
+            new ProductConfig.PinProperty { pinName = "Gold Pin", coinsBuff = 0.1f, unlockType = UnlockType.COINS, unlockPrice = 300 },
             new ProductConfig.PinProperty { pinName = "Illusion Pin", coinsBuff = 0.2f, unlockType = UnlockType.CHECKIN, unlockPrice = 0 },
             new ProductConfig.PinProperty { pinName = "Crystal Pin", coinsBuff = 0.3f, unlockType = UnlockType.GEMS, unlockPrice = 80 },
         };

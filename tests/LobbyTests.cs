@@ -57,18 +57,18 @@ public class LobbyTests : EngineTest
         HostLoop.Run(0.1f);
         Assert.True(Commands.Click("PanItem2/Get"));
         HostLoop.Run(0.5f);
-        Assert.Equal(2000, player.playerCoins);
+        Assert.Equal(4700, player.playerCoins);
         Assert.Equal(1, player.playerPinIndex);
         Assert.Equal(1, GameDataManger.GetPinStatus(1).status);
-        Assert.Equal(2000, GameDataManger.GetPlayerInfo().playerCoins);
-        Assert.Contains("Coins: 2000", Shown("PlayerInfo"));
+        Assert.Equal(4700, GameDataManger.GetPlayerInfo().playerCoins);
+        Assert.Contains("Coins: 4700", Shown("PlayerInfo"));
 
         Assert.True(Commands.Click("PanItem4/Get"));
         Assert.Equal("Text: Lack of gems", Shown("Message"));
         Assert.True(Commands.Click("PanItem3/Get"));
         Assert.Equal("Text: By check-in get", Shown("Message"));
         Assert.Equal(0, GameDataManger.GetPinStatus(3).status);
-        Assert.Equal(2000, player.playerCoins);
+        Assert.Equal(4700, player.playerCoins);
 
         Assert.True(Commands.Click("PanItem1/Use"));
         Assert.Equal(0, GameDataManger.GetPlayerInfo().playerPinIndex);
