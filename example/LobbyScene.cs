@@ -40,9 +40,7 @@ public static class LobbyScene
         Competition competition = PersonalPanel(panels, shop);
         lobby.personal = competition.gameObject;
         lobby.championships = ChampionshipsPanel(panels, lobby);
-        lobby.lan_room = Make("LanRoom", panels, false);
-        Label("Title", lobby.lan_room, "LAN");
-        Button("Back", lobby.lan_room, () => lobby.BackLobby(lobby.lan_room), "Back");
+        lobby.lan_room = LanRoomPanel(panels);
         lobby.loading = Loading(canvas).gameObject;
 
         Dialogs(canvas, lobby, competition);
@@ -145,11 +143,44 @@ public static class LobbyScene
         GameObject championships = Make("Championships", panels, false);
         Label("Title", championships, "Championships");
         Button("Back", championships, () => lobby.BackLobby(championships), "Back");
+        ChampionshipsManage manage = championships.AddComponent<ChampionshipsManage>();
+        manage.stage = Label("Stage", championships);
+        manage.players = new Transform[8];
+        for (int i = 0; i < manage.players.Length; i++)
+        {
+            manage.players[i] = Make("Seat" + (i + 1), championships).transform;
+            Label("Name", manage.players[i].gameObject);
+            Label("Level", manage.players[i].gameObject);
+            Label("Round", manage.players[i].gameObject);
+        }
+        manage.playBtn = Button("Play", championships, manage.PlayGame, "Play").gameObject;
         ChamoionshipsInfo info = Make<ChamoionshipsInfo>("Info", championships, false);
         info.icon1 = PlayerCard("Player1", info.gameObject, 0).transform.Find("Icon");
         info.icon2 = PlayerCard("Player2", info.gameObject, 0).transform.Find("Icon");
         info.vsAnim = Make<UnityArmatureComponent>("VS", info.gameObject, false).gameObject;
+        manage.info = info;
         return championships;
+    }
+
+    /// <summary>Create or search; the rooms heard are buttons Room1.. that join; StartGame is the host's.</summary>
+    static GameObject LanRoomPanel(GameObject panels)
+    {
+        LanRoomManage lan = Make<LanRoomManage>("LanRoom", panels, false);
+        Label("Title", lan.gameObject, "LAN");
+        lan.status = Label("Status", lan.gameObject);
+        lan.roomButtons = Make("RoomButtons", lan.gameObject);
+        Button("CreateRoom", lan.roomButtons, lan.CreateRoom, "Create room");
+        Button("SearchRoom", lan.roomButtons, lan.SearchRoom, "Search");
+        lan.rooms = new Button[4];
+        for (int i = 0; i < lan.rooms.Length; i++)
+        {
+            int index = i;
+            lan.rooms[i] = Button("Room" + (i + 1), lan.gameObject, () => lan.JoinRoom(index));
+            Label("Name", lan.rooms[i].gameObject);
+        }
+        lan.startGame = Button("StartGame", lan.gameObject, lan.StartGame, "Start").gameObject;
+        Button("Back", lan.gameObject, lan.Back, "Back");
+        return lan.gameObject;
     }
 
     static GameObject Shop(GameObject panels)
@@ -203,8 +234,8 @@ public static class LobbyScene
         Button("Close", checkIn.gameObject, checkIn.CloseDialog, "Close");
 
         SettingDialog setting = Make<SettingDialog>("Setting", dialogs, false);
-        setting.musicStatus = Label("Text", Button("Music", setting.gameObject, setting.Music).gameObject);
-        setting.soundStatus = Label("Text", Button("Sound", setting.gameObject, setting.Sound).gameObject);
+        setting.musicStatus = Label("MusicStatus", Button("Music", setting.gameObject, setting.Music).gameObject);
+        setting.soundStatus = Label("SoundStatus", Button("Sound", setting.gameObject, setting.Sound).gameObject);
         setting.playerName = Make<InputField>("Name", setting.gameObject);
         Button("Close", setting.gameObject, setting.Close, "Close");
 

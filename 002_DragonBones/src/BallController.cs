@@ -80,22 +80,28 @@ public class BallController : MonoBehaviour {
 				GameHelp.instance.PlayPhoneArmature ();
 				ballShadow.GetComponent<MeshRenderer>().enabled = true;
 			}
-			//向下拖动把球拉回
 			if (Input.mousePosition.y - startVector.y < 0) {
 				ballShadow.GetComponent<MeshRenderer>().enabled = false;
-				if (transform.position.y <= 0.45f) {
-					transform.position = new Vector3(transform.position.x, transform.position.y + Mathf.Abs(Input.mousePosition.y - startVector.y) * 0.0001f,
-						transform.position.z - Mathf.Abs(Input.mousePosition.y - startVector.y) * 0.0001f);
-				}
 			}
-			//球跟随手指左右移动
-			if (Input.mousePosition.y < 650 * GlobalVariable.scaleY) {
-				transform.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0,0,1.4f)).x,
-					transform.position.y, transform.position.z);
-			}
+			Aim(transform, startVector);
 		}
 		if (Input.GetMouseButtonUp(0)) {
 			startVector = Vector3.zero;
+		}
+	}
+
+	/// <summary>
+	/// 瞄准: dragging below the press point pulls the ball back, and below 650 × scaleY it follows
+	/// the finger sideways.
+	/// </summary>
+	public static void Aim(Transform ball, Vector3 startVector) {
+		float drag = Mathf.Abs(Input.mousePosition.y - startVector.y);
+		if (Input.mousePosition.y - startVector.y < 0 && ball.position.y <= 0.45f) {
+			ball.position = new Vector3(ball.position.x, ball.position.y + drag * 0.0001f, ball.position.z - drag * 0.0001f);
+		}
+		if (Input.mousePosition.y < 650 * GlobalVariable.scaleY) {
+			ball.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0,0,1.4f)).x,
+				ball.position.y, ball.position.z);
 		}
 	}
 }

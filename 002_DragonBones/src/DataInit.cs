@@ -62,6 +62,7 @@ public class DataInit : MonoBehaviour {
             // Cleared only after all defaults are stored; a crash before this repeats the setup
             // next launch.
             GameData.SetBool(GameKey.FIRST_RUN.ToString(), false);
+            GameData.Save(false);
 
 
         }
