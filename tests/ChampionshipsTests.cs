@@ -89,7 +89,7 @@ public class ChampionshipsTests : EngineTest, IDisposable
         Join();
         Assert.Equal(0, GlobalVariable.currentPlayer.playerCoins);
         Assert.Contains("Stage: Round 1", Commands.Show("Stage"));
-        Assert.Empty(GlobalVariable.championshipsPlayerList.Intersect(first).Where(p => p != GlobalVariable.currentPlayer));
+        Assert.DoesNotContain(GlobalVariable.championshipsPlayerList, p => first.Contains(p) && p != GlobalVariable.currentPlayer);
         Assert.All(GlobalVariable.championshipsPlayerList, p => Assert.Equal(1, p.playerChampionshipLevel));
         Assert.Empty(HostLoop.Errors);
     }
