@@ -11,7 +11,6 @@ namespace DragonBones
 
         // Kept here rather than in the Animation, so that a copy made by Instantiate has its own.
         internal bool isPlaying;
-        internal string lastAnimationName;
         internal bool loops;
         internal float timeLeft;
 
@@ -22,7 +21,6 @@ namespace DragonBones
 
         internal void Play(string animationName, int playTimes)
         {
-            lastAnimationName = animationName;
             loops = playTimes <= 0;
             timeLeft = PlayLength * playTimes;
             isPlaying = true;
@@ -48,11 +46,6 @@ namespace DragonBones
         public bool isPlaying
         {
             get { return armature.isPlaying; }
-        }
-
-        public string lastAnimationName
-        {
-            get { return armature.lastAnimationName; }
         }
 
         public void Play(string animationName, int playTimes = -1)

@@ -39,12 +39,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { rect = rect };
         }
     }
 
@@ -82,15 +81,11 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; }
         public bool isPlaying { get; private set; }
-        /// <summary>The clip last started, for a host that wants to know what would sound.</summary>
-        public AudioClip lastPlayed { get; private set; }
 
         public void Play()
         {
             isPlaying = clip != null;
-            lastPlayed = clip;
         }
 
         public void Stop()
@@ -100,7 +95,6 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            lastPlayed = oneShot;
         }
     }
 

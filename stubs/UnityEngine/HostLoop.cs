@@ -166,7 +166,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = step;
             Time.frameDeltaTime = step * Time.timeScale;
             Time.realtimeSinceStartup += step;
-            Time.time += Time.frameDeltaTime;
 
             foreach (Behaviour b in Live())
                 if (!b.started && b.isActiveAndEnabled && !b.destroyed)

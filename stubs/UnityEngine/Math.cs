@@ -59,8 +59,6 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-
         public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")"; }
     }
 
@@ -130,23 +128,6 @@ namespace UnityEngine
         public override string ToString() { return eulerAngles.ToString(); }
     }
 
-    public struct Color
-    {
-        public float r, g, b, a;
-
-        public Color(float r, float g, float b, float a = 1)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static Color white { get { return new Color(1, 1, 1); } }
-
-        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-    }
-
     public struct Color32
     {
         public byte r, g, b, a;
@@ -157,11 +138,6 @@ namespace UnityEngine
             this.g = g;
             this.b = b;
             this.a = a;
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32((byte)Mathf.RoundToInt(c.r * 255), (byte)Mathf.RoundToInt(c.g * 255), (byte)Mathf.RoundToInt(c.b * 255), (byte)Mathf.RoundToInt(c.a * 255));
         }
     }
 
@@ -176,25 +152,17 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-        }
     }
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
         // The engine rounds halves to even, as Math.Round does.
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-        public static float Clamp01(float value) { return Clamp(value, 0, 1); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float Clamp01(float value) { return value < 0 ? 0 : value > 1 ? 1 : value; }
     }
 
     public static class Random
@@ -210,11 +178,6 @@ namespace UnityEngine
         public static float Range(float min, float max)
         {
             lock (random) return min + (float)random.NextDouble() * (max - min);
-        }
-
-        public static float value
-        {
-            get { return Range(0f, 1f); }
         }
     }
 }

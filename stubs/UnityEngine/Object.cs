@@ -379,11 +379,6 @@ namespace UnityEngine
             invokes.Clear();
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Any(i => i.method == methodName);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return StartCoroutine(routine, null);
@@ -412,11 +407,6 @@ namespace UnityEngine
             if (routine == null) return;
             routine.done = true;
             coroutines.Remove(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in coroutines.ToArray()) StopCoroutine(co);
         }
 
         internal void TickInvokes(float dt)

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float time { get; internal set; }
 
         // Inside a fixed step it reads the fixed step, as the engine's does.
         public static float deltaTime

@@ -54,11 +54,8 @@ namespace UnityEngine.UI
 
     public class VertexHelper
     {
-        public int currentVertCount { get; private set; }
-
         public void Clear()
         {
-            currentVertCount = 0;
         }
     }
 
@@ -78,10 +75,8 @@ namespace UnityEngine.UI
     {
         static Material defaultMaterial;
         Material materialValue;
-        public Color color = Color.white;
-        /// <summary>Set by SetMaterialDirty and SetVerticesDirty, cleared by the next PreRender rebuild.</summary>
+        /// <summary>Set by SetMaterialDirty, cleared by the next PreRender rebuild.</summary>
         public bool isMaterialDirty { get; private set; }
-        public bool isVerticesDirty { get; private set; }
 
         public virtual Material material
         {
@@ -109,11 +104,6 @@ namespace UnityEngine.UI
             isMaterialDirty = true;
         }
 
-        public virtual void SetVerticesDirty()
-        {
-            isVerticesDirty = true;
-        }
-
         public virtual void SetNativeSize()
         {
         }
@@ -126,8 +116,7 @@ namespace UnityEngine.UI
         public virtual void Rebuild(CanvasUpdate update)
         {
             if (update != CanvasUpdate.PreRender) return;
-            if (isVerticesDirty) OnPopulateMesh(new VertexHelper());
-            isVerticesDirty = false;
+            OnPopulateMesh(new VertexHelper());
             isMaterialDirty = false;
         }
     }
@@ -139,7 +128,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = string.Empty;
-        public int fontSize;
     }
 
     public class Image : MaskableGraphic
