@@ -9,15 +9,7 @@ public class ChampionshipsTests : EngineTest, IDisposable
 {
     public ChampionshipsTests()
     {
-        GlobalVariable.isSpalsh = true;
-        GlobalVariable.championshipsLevel = 1;
-        GlobalVariable.vsBattle = null;
-        HostLoop.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Scenes.Register();
-        HostLoop.LoadScene(0);
-        HostLoop.Run(0.5f);
-        Assert.True(Commands.Click("PlayGame"));
-        HostLoop.Run(0.5f);
+        StartLobby();
     }
 
     // Joining sets this static for good; the lobby's result dialog of other tests needs it false.
