@@ -25,6 +25,21 @@ public static class Commands
         return false;
     }
 
+    /// <summary>Sets the text of the first active, enabled input field of that name.</summary>
+    public static bool Type(string name, string text)
+    {
+        foreach (GameObject go in Named(name))
+        {
+            InputField field = Own<InputField>(go);
+            if (field != null && field.isActiveAndEnabled)
+            {
+                field.text = text;
+                return true;
+            }
+        }
+        return false;
+    }
+
     /// <summary>"name: text" for each active, enabled, non-empty Text under the named objects, or under every root.</summary>
     public static List<string> Show(string name = null)
     {

@@ -95,6 +95,11 @@ public static class Program
                 if (Enum.TryParse(rest, true, out key)) HostLoop.PressKey(key);
                 else Console.WriteLine("No key named " + rest);
                 break;
+            case "type":
+                // The text is the rest of the line after the name and one space, spaces kept.
+                int end = words.Length > 1 ? line.IndexOf(words[1], line.IndexOf(words[0]) + words[0].Length) + words[1].Length : 0;
+                if (words.Length < 2 || !Commands.Type(words[1], end < line.Length ? line.Substring(end + 1) : "")) Console.WriteLine("No active input field named " + words.ElementAtOrDefault(1));
+                break;
             case "swipe":
                 float[] p = Numbers(words.Skip(1));
                 if (p == null || p.Length != 4) Console.WriteLine("swipe takes X1 Y1 X2 Y2");
@@ -111,7 +116,7 @@ public static class Program
                 quit = true;
                 break;
             default:
-                Console.WriteLine("Unknown action " + words[0] + " (click NAME, key NAME, swipe X1 Y1 X2 Y2, wait SECONDS, show [NAME], quit)");
+                Console.WriteLine("Unknown action " + words[0] + " (click NAME, type NAME TEXT, key NAME, swipe X1 Y1 X2 Y2, wait SECONDS, show [NAME], quit)");
                 break;
         }
     }
