@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using LitJson;
@@ -28,6 +29,11 @@ public class LanTests : EngineTest, IDisposable
         GameMgr.instance.CloseTimer();
         LocalNetManager.instance.CloseServer();
         LocalNetManager.instance.CloseClient();
+        // The manager is one per process: the next test's connect starts its socket thread only
+        // once the aborted one has ended.
+        Thread socketThread = (Thread)typeof(LocalNetManager).GetField("clientSocketThread", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(LocalNetManager.instance);
+        if (socketThread != null) socketThread.Join(5000);
         Dispose();
     }
 
