@@ -13,31 +13,17 @@ public static class Commands
     /// <summary>Invokes onClick of the first active, enabled, interactable button of that name.</summary>
     public static bool Click(string name)
     {
-        foreach (GameObject go in Named(name))
-        {
-            Button button = Own<Button>(go);
-            if (button != null && button.isActiveAndEnabled && button.interactable)
-            {
-                button.onClick.Invoke();
-                return true;
-            }
-        }
-        return false;
+        Button button = FirstActive<Button>(name, b => b.interactable);
+        if (button != null) button.onClick.Invoke();
+        return button != null;
     }
 
     /// <summary>Sets the text of the first active, enabled input field of that name.</summary>
     public static bool Type(string name, string text)
     {
-        foreach (GameObject go in Named(name))
-        {
-            InputField field = Own<InputField>(go);
-            if (field != null && field.isActiveAndEnabled)
-            {
-                field.text = text;
-                return true;
-            }
-        }
-        return false;
+        InputField field = FirstActive<InputField>(name, f => true);
+        if (field != null) field.text = text;
+        return field != null;
     }
 
     /// <summary>"name: text" for each active, enabled, non-empty Text under the named objects, or under every root.</summary>
@@ -70,6 +56,11 @@ public static class Commands
         Text text = Own<Text>(go);
         if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text);
         foreach (Transform child in go.transform) Collect(child.gameObject, lines);
+    }
+
+    static T FirstActive<T>(string name, Func<T, bool> usable) where T : Behaviour
+    {
+        return Named(name).Select(Own<T>).FirstOrDefault(c => c != null && c.isActiveAndEnabled && usable(c));
     }
 
     static IEnumerable<GameObject> Named(string name)
