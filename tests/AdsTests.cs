@@ -7,13 +7,19 @@ using Xunit;
 public class AdsTests : EngineTest
 {
     [Fact]
-    public void WatchedVideoGivesTheFreeCoins()
+    public void WatchedVideoGivesTheFreeCoinsEveryThreeMinutes()
     {
         StartLobby();
+        Assert.False(Commands.Click("FreeCoins"));
+        HostLoop.Run(180, 0.5f);
         Assert.True(Commands.Click("FreeCoins"));
         HostLoop.Run(0.5f);
         Assert.Equal(EventListener.FREE_REWARD_COINS, GlobalVariable.currentPlayer.playerCoins);
         Assert.Equal(EventListener.FREE_REWARD_COINS, GameDataManger.GetPlayerInfo().playerCoins);
+
+        Assert.False(Commands.Click("FreeCoins"));
+        HostLoop.Run(180, 0.5f);
+        Assert.True(Commands.Click("FreeCoins"));
     }
 
     [Fact]

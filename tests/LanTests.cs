@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -29,11 +30,6 @@ public class LanTests : EngineTest, IDisposable
         GameMgr.instance.CloseTimer();
         LocalNetManager.instance.CloseServer();
         LocalNetManager.instance.CloseClient();
-        // The manager is one per process: the next test's connect starts its socket thread only
-        // once the aborted one has ended.
-        Thread socketThread = (Thread)typeof(LocalNetManager).GetField("clientSocketThread", BindingFlags.NonPublic | BindingFlags.Instance)
-            .GetValue(LocalNetManager.instance);
-        if (socketThread != null) socketThread.Join(5000);
         Dispose();
     }
 
@@ -72,6 +68,111 @@ public class LanTests : EngineTest, IDisposable
             guest.Close();
             AppDomain.Unload(domain);
         }
+    }
+
+    [Fact]
+    public void ABadAnnouncementDoesNotStopTheRoomSearch()
+    {
+        StartLobby();
+        Assert.True(Commands.Click("LAN"));
+        Assert.True(Commands.Click("SearchRoom"));
+        Announce("Ann", "Room1");
+        Announce(null, null);
+        Announce("Bob", "Room2");
+    }
+
+    /// <summary>A room's broadcast, sent each frame until the search shows it; null is one piece without a name.</summary>
+    static void Announce(string name, string shownAs)
+    {
+        using (UdpClient udp = new UdpClient())
+        {
+            byte[] bytes = Encoding.Unicode.GetBytes("Server find room" + (name == null ? "" : "|" + name));
+            IPEndPoint search = new IPEndPoint(IPAddress.Loopback, 6677);
+            if (name == null) udp.Send(bytes, bytes.Length, search);
+            else RunUntil(() => udp.Send(bytes, bytes.Length, search) > 0 && Shown(shownAs) == "Name: " + name, 20);
+        }
+    }
+
+    [Fact]
+    public void DecimalsPassBetweenDevicesOfAnyCulture()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 6678);
+        listener.Start();
+        try
+        {
+            MultiPlayerManage lan = Make<MultiPlayerManage>();
+            GameMgr.instance.PlayType = PlayType.Guest;
+            GameMgr.instance.ProcessSyncMsg(Msg(OperateType.SendBallAcex, "0.5"));
+            Assert.Equal(0.5f, lan.acex);
+            using (TcpClient peer = Link(listener))
+            {
+                GameMgr.instance.SendBallAcex(0.25f);
+                GameMgr.instance.SendHeartBeat();
+                Assert.Contains(Received(peer, OperateType.HEARTBEAT), o => o.id == (int)OperateType.SendBallAcex && o.x == "0.25");
+            }
+        }
+        finally
+        {
+            listener.Stop();
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void ARoomOpenedAgainTakesItsGuestAndEachEndSeesTheLinkClose()
+    {
+        GameMgr.instance.PlayType = PlayType.Host;
+        LocalNetManager.instance.StartServer();
+        LocalNetManager.instance.StartServer();
+        Stopwatch clock = Stopwatch.StartNew();
+        TcpClient guest = null;
+        while (guest == null)
+        {
+            // The listening thread takes a moment to start.
+            try { guest = new TcpClient("127.0.0.1", 6678); }
+            catch (SocketException) when (clock.Elapsed.TotalSeconds < 5) { Thread.Sleep(10); }
+        }
+        using (guest)
+        {
+            byte[] hello = Encoding.UTF8.GetBytes(Msg(OperateType.CurrentPlayer, "2"));
+            guest.GetStream().Write(hello, 0, hello.Length);
+            while (GlobalVariable.lanPlayerCurrnetIndex != 2 && clock.Elapsed.TotalSeconds < 5) Thread.Sleep(10);
+            Assert.Equal(2, GlobalVariable.lanPlayerCurrnetIndex);
+        }
+        Assert.True(SocketThread().Join(5000));
+        LocalNetManager.instance.CloseServer();
+
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 6678);
+        listener.Start();
+        try
+        {
+            Link(listener).Close();
+            Assert.True(SocketThread().Join(5000));
+        }
+        finally
+        {
+            listener.Stop();
+        }
+    }
+
+    static Thread SocketThread()
+    {
+        return (Thread)typeof(LocalNetManager).GetField("clientSocketThread", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(LocalNetManager.instance);
+    }
+
+    [Fact]
+    public void TheHeartbeatGoesOnWhileTheGameIsPaused()
+    {
+        GameMgr.instance.PlayType = PlayType.Guest;
+        Scenes.Register();
+        HostLoop.LoadScene(2);
+        HostLoop.Step();
+        Time.timeScale = 0;
+        HostLoop.Run(3, 0.5f);
+        Assert.True(GameMgr.instance.isTimeout);
     }
 
     [Fact]

@@ -33,11 +33,16 @@ public class VsTests : EngineTest
     [Fact]
     public void WithoutUsersServerTheOpponentIsTheBotPlayer()
     {
+        Assert.Equal("Player", Search(NoServer()));
+    }
+
+    static string NoServer()
+    {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        Assert.Equal("Player", Search("http://127.0.0.1:" + closedPort));
+        return "http://127.0.0.1:" + closedPort;
     }
 
     static string Search(string usersServer)
@@ -79,18 +84,74 @@ public class VsTests : EngineTest
         Assert.True(string.CompareOrdinal(Shown("ServerScore/Time"), Shown("ClientScore/Time")) > 0);
     }
 
-    /// <summary>
-    /// Scene 3 against the bot; there is no physics, so each ball's pins are tilted as it leaves
-    /// the lane. The player throws at once, or waits for the shot timer.
-    /// </summary>
-    static void PlayMatch(int[] mine, int[] theirs, bool throwAtOnce)
+    [Fact]
+    public void ExitAfterTheOpponentIsFoundStaysInTheLobbyAsItWas()
+    {
+        Search(NoServer());
+        HostLoop.Run(1.5f);
+        Assert.True(Commands.Click("StopMatching"));
+        Assert.True(Commands.Click("ExitMatching/Confirm"));
+        HostLoop.Run(8);
+        Assert.Equal(0, HostLoop.SceneIndex);
+        Assert.True(HostLoop.Objects.First(o => o.name == "Player" && o.transform.parent.name == "WorldMap").activeSelf);
+        Assert.Equal(Vector3.one, HostLoop.Objects.First(o => o.name == "Right").transform.localScale);
+        Assert.Empty(HostLoop.Errors);
+    }
+
+    [Fact]
+    public void OpponentWhoRollsFirstStartsTheMatch()
+    {
+        PlayMatch(new int[10], new int[10], true, 2);
+    }
+
+    [Fact]
+    public void APressInAFrameWithoutAFixedStepStartsTheSwipe()
+    {
+        StartMatch(1);
+        HostLoop.Run(3);
+        Rigidbody ball = HostLoop.Objects.First(o => o.name == "BowlVS(Clone)" && o.activeInHierarchy).GetComponent<Rigidbody>();
+        HostLoop.SetMouse(new Vector3(540, 600, 0), true);
+        HostLoop.Step(0);
+        HostLoop.Run(1);
+        Assert.True(ball.isKinematic);
+        HostLoop.SetMouse(new Vector3(540, 1400, 0), true);
+        HostLoop.Run(0.1f);
+        Assert.False(ball.isKinematic);
+    }
+
+    [Fact]
+    public void RacksAwayFromTheOriginResetTheirPinsInPlace()
+    {
+        StartMatch(1);
+        HostLoop.Step();
+        foreach (string rack in new[] { "BottleVS", "BottleLan" })
+        {
+            Transform spawned = GlobalVariable.gamePool.Spawn(rack, new Vector3(0, 0, 8.1f), Quaternion.identity);
+            Vector3[] placed = spawned.Cast<Transform>().Select(pin => pin.position).ToArray();
+            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+            Assert.Equal(placed, spawned.Cast<Transform>().Select(pin => pin.position).ToArray());
+        }
+    }
+
+    /// <summary>Scene 3 against the bot, first to roll the player of that index.</summary>
+    static void StartMatch(int first)
     {
         StartLobby();
         GlobalVariable.vsBattle = new Battle { player1 = GlobalVariable.currentPlayer, rewardCoins = 200 };
         GlobalVariable.vsBattle.player2 = new Player("Bot", null, null, 1, 0, 0, 1000, 0, 0, 0, 0, 1);
-        GlobalVariable.VSPlayerIndex = GlobalVariable.VSPlayeBattleIndex = 1;
+        GlobalVariable.VSPlayerIndex = 1;
+        GlobalVariable.VSPlayeBattleIndex = first;
         GlobalVariable.isChampionships = false;
         HostLoop.LoadScene(3);
+    }
+
+    /// <summary>
+    /// There is no physics, so each ball's pins are tilted as it leaves the lane. The player throws
+    /// at once, or waits for the shot timer.
+    /// </summary>
+    static void PlayMatch(int[] mine, int[] theirs, bool throwAtOnce, int first = 1)
+    {
+        StartMatch(first);
         Queue<int>[] pins = { new Queue<int>(mine), new Queue<int>(theirs) };
         int balls = 0;
         Action<object> knock = data =>
@@ -141,6 +202,11 @@ public class VsTests : EngineTest
         Assert.True(Commands.Click("Ok"));
         Assert.Equal(120, GlobalVariable.currentPlayer.playerCoins);
         Assert.Equal(40, GlobalVariable.currentPlayer.playerExp);
+
+        // The same dialog shown again for a win: the loss's coins are gone.
+        GlobalVariable.vsBattle.battleResult = 1;
+        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Result");
+        Assert.Equal("", Shown("Result/CoinsLose"));
     }
 
     static void Result(int battleResult, Action<Player> buff)

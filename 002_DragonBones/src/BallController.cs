@@ -28,6 +28,13 @@ public class BallController : MonoBehaviour {
 		GameHelp.instance.PlayHelpArmature ();
 	}
 
+	// The press is taken here too, as a frame can pass without a fixed step to see it.
+	void Update() {
+		if (Input.GetMouseButtonDown(0)) {
+			startVector = Input.mousePosition;
+		}
+	}
+
 	void FixedUpdate() {
 		if (isOutArea || GlobalVariable.isGameOver) {
 			GlobalVariable.gamePool.Despawn(transform);

@@ -66,6 +66,7 @@ public class BattleResultDialog : MonoBehaviour {
         else//普通场胜利，获得游戏金币
         {
             coins.SetActive(true);
+            coinsLose.SetActive(false);
             rewardCoins = GlobalVariable.vsBattle.rewardCoins;
             coins.transform.Find("Value").GetComponent<UnityEngine.UI.Text>().text = "+"+rewardCoins;
             if(GlobalVariable.currentPlayer.playerBallIndex != 0)

@@ -58,9 +58,7 @@ public class Client
                 catch (Exception e)//无消息接收（i/o unexpected）
                 {
                     Debug.Log(e.StackTrace);
-                    Close();
-                    //直接连接了客户端，重新开启监听
-                    Start();
+                    //继续监听，Close 将 isRun 置为 false 后退出循环
                 }
             }
             clientUdp.Close();
@@ -97,6 +95,7 @@ public class Client
         if (clientThread != null)
         {
             clientThread.Abort();
+            clientThread.Join();
         }
     }
 }

@@ -134,12 +134,14 @@ public class Competition : MonoBehaviour {
         if (index <= 0)
         {
             leftButton.localScale = Vector3.zero;
+            rightButton.localScale = Vector3.one;
         }else if(index >0 && index < 2)
         {
             leftButton.localScale = Vector3.one;
             rightButton.localScale = Vector3.one;
         }else if(index >= 2)
         {
+            leftButton.localScale = Vector3.one;
             rightButton.localScale = Vector3.zero;
         }
      
@@ -149,6 +151,11 @@ public class Competition : MonoBehaviour {
     /// </summary>
     public void SceneChoose(int index)
     {
+        // A second tap before JoinGame runs is not charged again.
+        if (IsInvoking("JoinGame"))
+        {
+            return;
+        }
         if (HttpManage.GetNetworkStatus())
         {
             if (GlobalVariable.currentPlayer.playerCoins >= ProductConfig.scenes[index].entryFee)
@@ -484,8 +491,8 @@ public class Competition : MonoBehaviour {
     }
 
     /// <summary>
-    /// Stops the search and the marker ticks before swapping panels. Maching(false) restores the
-    /// arrows for the current page.
+    /// Stops the search, the marker ticks and a found match's countdown to the game before swapping
+    /// panels. Maching(false) restores the arrows for the current page.
     /// </summary>
     public void ExitMaching()
     {
@@ -496,6 +503,12 @@ public class Competition : MonoBehaviour {
             StopCoroutine(searchCoroutine);
         }
         CancelInvoke("MachPlayer");
+        CancelInvoke("StopMatch");
+        CancelInvoke("CoinsAnim");
+        vsPanel.transform.Find("Coins").Find("Num").GetComponent<Text>().DOKill();
+        StopAllCoroutines();
+        playerTransform.gameObject.SetActive(true);
+        vsPanel.transform.Find("Coins").gameObject.SetActive(false);
         worldMap.SetActive(false);
         vsPanel.SetActive(false);
         scenes.SetActive(true);

@@ -14,14 +14,17 @@ public class FreeReward : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs every frame, so from the next frame on the button is enabled whatever Start or
-    /// FreeCoinsReset set.
+    /// Enables the button once, when TimeManage's countdown has run out after Start or
+    /// FreeCoinsReset.
     /// </summary>
     void Update()
     {
-        gameObject.GetComponent<Button>().interactable = true;
-        freeCoinsTime.text = "Free coins";
-        isReady = false;
+        if (isReady && GlobalVariable.isFreeReward)
+        {
+            gameObject.GetComponent<Button>().interactable = true;
+            freeCoinsTime.text = "Free coins";
+            isReady = false;
+        }
     }
 
     void OnEnable()
@@ -48,7 +51,7 @@ public class FreeReward : MonoBehaviour {
     void FreeCoinsReset(object data)
     {
         gameObject.GetComponent<Button>().interactable = false;
-        GlobalVariable.rewardTime = 0;
+        GlobalVariable.rewardTime = 180;
         GlobalVariable.isFreeReward = false;
         isReady = true;
     }

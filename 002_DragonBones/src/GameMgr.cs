@@ -1,6 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Builds and sends one Operate JSON message per game event over the local link, and applies
@@ -55,6 +56,8 @@ public class GameMgr : Singleton<GameMgr>
     {
         SendHeartBeat();
         isGetHeartBeat = false;
+        heartBeatTimes = 0;
+        isTimeout = false;
         // Each tick checks whether a heartbeat arrived since the last one. With 0.5 s ticks, four
         // silent ticks in a row (counter goes past 3) set the timeout, so the link drops after
         // about 2 s without a reply.
@@ -111,11 +114,11 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.BALLPOSITION;
-        // The receiver rebuilds these with float.Parse, so the text written by ToString must parse
-        // on the other device.
-        operate.x = pos.x.ToString();
-        operate.y = pos.y.ToString();
-        operate.z = pos.z.ToString();
+        // Written and parsed in the invariant culture, so devices with other decimal separators
+        // read the same value.
+        operate.x = pos.x.ToString(CultureInfo.InvariantCulture);
+        operate.y = pos.y.ToString(CultureInfo.InvariantCulture);
+        operate.z = pos.z.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
     }
@@ -126,9 +129,9 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.BALLDIRECTION;
-        operate.x = pos.x.ToString();
-        operate.y = pos.y.ToString();
-        operate.z = pos.z.ToString();
+        operate.x = pos.x.ToString(CultureInfo.InvariantCulture);
+        operate.y = pos.y.ToString(CultureInfo.InvariantCulture);
+        operate.z = pos.z.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
 
@@ -140,9 +143,9 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.BALLPOWER;
-        operate.x = pos.x.ToString();
-        operate.y = pos.y.ToString();
-        operate.z = pos.z.ToString();
+        operate.x = pos.x.ToString(CultureInfo.InvariantCulture);
+        operate.y = pos.y.ToString(CultureInfo.InvariantCulture);
+        operate.z = pos.z.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
 
@@ -151,7 +154,7 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.ARCSPEED;
-        operate.x = value.ToString();
+        operate.x = value.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
     }
@@ -173,9 +176,9 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.LAUNCHSPEED;
-        operate.x = x.ToString();
-        operate.y = y.ToString();
-        operate.z = z.ToString();
+        operate.x = x.ToString(CultureInfo.InvariantCulture);
+        operate.y = y.ToString(CultureInfo.InvariantCulture);
+        operate.z = z.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
     }
@@ -281,7 +284,7 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.SendBallAcex;
-        operate.x = acex.ToString();
+        operate.x = acex.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
     }
@@ -346,9 +349,6 @@ public class GameMgr : Singleton<GameMgr>
                     if (PlayType == PlayType.Host)
                     {
                         EventsManage.GetInstance().TriigerEvent(EventsKey.StartLocalGame, PlayType.ToString());
-                        // return leaves ProcessSyncMsg entirely, so on the host any messages after
-                        // STARTBATTLE in the same batch are not processed.
-                        return;
                     }
                     else
                     {
@@ -359,7 +359,7 @@ public class GameMgr : Singleton<GameMgr>
                     }
                     break;
                 case (int)OperateType.BALLPOSITION:
-                    MultiPlayerManage.Instance.ballPostion = new Vector3(float.Parse(operate.x), float.Parse(operate.y), float.Parse(operate.z));
+                    MultiPlayerManage.Instance.ballPostion = new Vector3(float.Parse(operate.x, CultureInfo.InvariantCulture), float.Parse(operate.y, CultureInfo.InvariantCulture), float.Parse(operate.z, CultureInfo.InvariantCulture));
                     break;
                 case (int)OperateType.BALLDIRECTION:
 
@@ -452,7 +452,7 @@ public class GameMgr : Singleton<GameMgr>
                     MultiPlayerManage.Instance.isShoot = true;
                     break;
                 case (int)OperateType.SendBallAcex:
-                    MultiPlayerManage.Instance.acex = float.Parse(operate.x);
+                    MultiPlayerManage.Instance.acex = float.Parse(operate.x, CultureInfo.InvariantCulture);
                     break;
                 case (int)OperateType.SendDownBottle:
                     MultiPlayerManage.Instance.bottleDownIndex = int.Parse(operate.x);

@@ -53,7 +53,9 @@ public class GameTips : MonoBehaviour {
 			break;
 		}
 		tips.SetNativeSize ();
-		// Grows to full size in a quarter second, holds one second, then hides instantly.
+		// Grows to full size in a quarter second, holds one second, then hides instantly; an
+		// earlier tip's pending hide is dropped.
+		tips.transform.DOKill();
 		tips.transform.DOScale(1,0.25f).OnComplete(()=>{
 			tips.transform.DOScale(0,0).SetDelay(1.0f);
 		});

@@ -95,6 +95,11 @@ public class LocalNetManager : Singleton<LocalNetManager>
                         string recvStr = Encoding.UTF8.GetString(recvBytes, 0, bytes);
                         GameMgr.instance.ProcessSyncMsg(recvStr);
                     }
+                    else
+                    {
+                        //主机断开连接
+                        break;
+                    }
                 }
 
             });
@@ -126,6 +131,11 @@ public class LocalNetManager : Singleton<LocalNetManager>
                 string recvStr = Encoding.UTF8.GetString(recvBytes, 0, bytes);
                 GameMgr.instance.ProcessSyncMsg(recvStr);
             }
+            else
+            {
+                //客户端断开连接
+                break;
+            }
         }
     }
 
@@ -149,6 +159,10 @@ public class LocalNetManager : Singleton<LocalNetManager>
         if (steam != null)
         {
             steam.Close();
+        }
+        if (clientSocketThread != null)
+        {
+            clientSocketThread.Join();
         }
     }
 

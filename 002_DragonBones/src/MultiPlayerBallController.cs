@@ -24,6 +24,13 @@ public class MultiPlayerBallController : MonoBehaviour
 		}
 	}
 
+	// The press is taken here too, as a frame can pass without a fixed step to see it.
+	void Update() {
+		if (Input.GetMouseButtonDown(0)) {
+			startVector = Input.mousePosition;
+		}
+	}
+
 	void FixedUpdate()
 	{
 		if (transform.position.z >= GlobalVariable.bowlOutAreaDistance || GlobalVariable.isGameOver) {

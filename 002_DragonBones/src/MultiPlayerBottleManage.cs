@@ -45,9 +45,8 @@ public class MultiPlayerBottleManage : MonoBehaviour
         bottlesDefaultVector = new Vector3[bottles.Length];
         for (int i = 0; i < bottles.Length; i++)
         {
-            // World positions are stored here but restored as localPosition, so these only match
-            // when the parent has no offset.
-            bottlesDefaultVector[i] = bottles[i].transform.position;
+            // Local positions, as they are restored, wherever the rack stands.
+            bottlesDefaultVector[i] = bottles[i].transform.localPosition;
         }
     }
 

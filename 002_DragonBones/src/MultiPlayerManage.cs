@@ -416,9 +416,11 @@ public class MultiPlayerManage : MonoBehaviour
             GameOverData();
         }
 
-        // ChangePlayer still runs after game over and sets up a new turn, though a score is no
-        // longer being taken.
-        Invoke("ChangePlayer", 1f);
+        // No new turn after game over.
+        if (!GlobalVariable.isGameOver)
+        {
+            Invoke("ChangePlayer", 1f);
+        }
     }
 
     /// <summary>
@@ -457,7 +459,10 @@ public class MultiPlayerManage : MonoBehaviour
             gameOver.SetActive(true);
             GameOverData();
         }
-        Invoke("ChangePlayer", 1f);
+        if (!GlobalVariable.isGameOver)
+        {
+            Invoke("ChangePlayer", 1f);
+        }
     }
 
     private void ChangePlayerForServer()

@@ -3,8 +3,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One frame of one player's scorecard in the lan match, with the rules of VSPlayerScoreItem. The
-/// last entry of scoreTexts shows the running total and the others show single rolls. isServer
-/// picks the row the later frames are read from: serverScoreItems or clientScoreItems.
+/// last entry of scoreTexts shows this frame's score with its bonus and the others show single
+/// rolls. isServer picks the row the later frames are read from: serverScoreItems or
+/// clientScoreItems.
 /// </summary>
 public class MultiPlayerScoreItem : MonoBehaviour
 {

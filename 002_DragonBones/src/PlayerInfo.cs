@@ -69,9 +69,9 @@ IEnumerator DownLoadIcon()
         UnityWebRequest www = UnityWebRequest.GetTexture("http://graph.facebook.com/" + GlobalVariable.currentPlayer.playerFBId + "/picture?type=normal");
         yield return www.Send();
         print("isError==>"+www.error);
-        if (www.isError)
+        if (www.isError || www.responseCode >= 400)
         {
-            // On failure the current icon stays as it was.
+            // On failure, an HTTP error status too, the current icon stays as it was.
             yield break;
         }
 

@@ -47,7 +47,7 @@ public class Server
             }
             catch (Exception)
             {
-                
+                isRun = false;
             }
         });
 
@@ -79,6 +79,7 @@ public class Server
         if (serverThread != null)
         {
             serverThread.Abort();
+            serverThread.Join();
         }
     }
 }

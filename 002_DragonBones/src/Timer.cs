@@ -73,9 +73,9 @@ public class TimerManager : MonoBehaviour {
                         }
 
                         if (m_unscaleTimer[i].isRunning) {
-                              // This subtracts Time.deltaTime exactly as the scaled list does, so
-                              // these timers also follow Time.timeScale.
-                              m_unscaleTimer[i].m_curTime -= Time.deltaTime;
+                              // Unscaled time, so these timers keep running while Time.timeScale
+                              // is 0.
+                              m_unscaleTimer[i].m_curTime -= Time.unscaledDeltaTime;
                               if (m_unscaleTimer[i].m_curTime <= 0) {
                                     if (m_unscaleTimer[i].m_callbackAction != null) {
                                           m_unscaleTimer[i].m_callbackAction();

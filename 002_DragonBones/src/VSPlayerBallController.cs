@@ -48,7 +48,10 @@ public class VSPlayerBallController : MonoBehaviour {
 	}
 
 	void Update () {
-		
+		// The press is taken here too, as a frame can pass without a fixed step to see it.
+		if (Input.GetMouseButtonDown(0)) {
+			startVector = Input.mousePosition;
+		}
 	}
 	/// <summary>
 	/// 初始化bowl，开始下一局

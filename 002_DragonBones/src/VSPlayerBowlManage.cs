@@ -39,9 +39,8 @@ public class VSPlayerBowlManage : MonoBehaviour
         bottlesDefaultVector = new Vector3[bottles.Length];
         for (int i = 0; i < bottles.Length; i++)
         {
-            // Records world positions, but ResetSurplus writes them back as local positions, so
-            // the two only agree if the parent sits at the world origin.
-            bottlesDefaultVector[i] = bottles[i].transform.position;
+            // Local positions, as ResetSurplus writes them back, wherever the rack stands.
+            bottlesDefaultVector[i] = bottles[i].transform.localPosition;
         }
     }
 

@@ -281,6 +281,17 @@ public class VSPlayerManage : MonoBehaviour {
             //等待你回合，轨迹静止
             mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSTION, 1);
             mainCamera.DORotate(GlobalVariable.WAIT_PLAYER_CAMERA_ROTATION, 1);
+            isStartTime = true;
+
+            CreateBowl(false,bottleObject.GetComponent<VSPlayerBowlManage>());
+            TunrAmin(false);
+            player1Choose.enabled = false;
+            player2Choose.enabled = true;
+            player2ShootTime.DOFillAmount(0, 15).OnComplete(() => {
+                currentBallController.AutoShoot(true);
+            });
+
+            player2ScoreItems[player2Round].GetComponent<VSPlayerScoreItem>().ShowBlock(true);
         }
     }
 

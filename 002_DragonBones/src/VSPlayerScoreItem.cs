@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One frame of one player's scorecard. The last entry of scoreTexts shows the running total and
-/// the others show single rolls. index counts frames from 0, and the bonus lookups below treat 4 as
-/// the last frame.
+/// One frame of one player's scorecard. The last entry of scoreTexts shows this frame's score with
+/// its bonus, which VSPlayerManage adds up into the total, and the others show single rolls. index
+/// counts frames from 0, and the bonus lookups below treat 4 as the last frame.
 /// </summary>
 public class VSPlayerScoreItem : MonoBehaviour
 {

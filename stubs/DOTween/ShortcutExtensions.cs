@@ -140,6 +140,12 @@ namespace DG.Tweening
             return TweenRunner.Pause(target);
         }
 
+        // Drops the target's tweens without completing them and returns how many it dropped.
+        public static int DOKill(this Component target)
+        {
+            return TweenRunner.Kill(target);
+        }
+
         static float Lerp(float from, float to, float p, bool snapping)
         {
             float v = p >= 1f ? to : from + (to - from) * p;

@@ -56,6 +56,15 @@ namespace DG.Tweening
             return count;
         }
 
+        internal static int Kill(UnityEngine.Object target)
+        {
+            List<Tweener> list;
+            if (!byTarget.TryGetValue(target, out list)) return 0;
+            Tweener[] killed = list.ToArray();
+            foreach (Tweener tween in killed) Remove(tween);
+            return killed.Length;
+        }
+
         internal static void Tick()
         {
             foreach (Tweener tween in tweens.ToArray())

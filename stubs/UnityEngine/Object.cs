@@ -379,6 +379,11 @@ namespace UnityEngine
             invokes.Clear();
         }
 
+        public bool IsInvoking(string methodName)
+        {
+            return invokes.Exists(i => i.method == methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return StartCoroutine(routine, null);
@@ -400,6 +405,11 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine co in coroutines.Where(c => c.methodName == methodName).ToArray()) StopCoroutine(co);
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in coroutines.ToArray()) StopCoroutine(co);
         }
 
         public void StopCoroutine(Coroutine routine)
