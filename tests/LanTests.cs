@@ -136,9 +136,7 @@ public class LanTests : EngineTest, IDisposable
         }
         using (guest)
         {
-            byte[] hello = Encoding.UTF8.GetBytes(Msg(OperateType.CurrentPlayer, "2"));
-            guest.GetStream().Write(hello, 0, hello.Length);
-            while (GlobalVariable.lanPlayerCurrnetIndex != 2 && clock.Elapsed.TotalSeconds < 5) Thread.Sleep(10);
+            Hello(guest, 2);
             Assert.Equal(2, GlobalVariable.lanPlayerCurrnetIndex);
         }
         Assert.True(SocketThread().Join(5000));
@@ -281,11 +279,17 @@ public class LanTests : EngineTest, IDisposable
         LocalNetManager.instance.ConnectToHost(new RoomInfo("Room", "127.0.0.1"));
         TcpClient peer = listener.AcceptTcpClient();
         GlobalVariable.lanPlayerCurrnetIndex = 0;
-        byte[] hello = Encoding.UTF8.GetBytes(Msg(OperateType.CurrentPlayer, "1"));
+        Hello(peer, 1);
+        return peer;
+    }
+
+    /// <summary>The peer names the current player; the game's end has read it once the index is set, or after 5 s.</summary>
+    static void Hello(TcpClient peer, int index)
+    {
+        byte[] hello = Encoding.UTF8.GetBytes(Msg(OperateType.CurrentPlayer, index.ToString()));
         peer.GetStream().Write(hello, 0, hello.Length);
         Stopwatch clock = Stopwatch.StartNew();
-        while (GlobalVariable.lanPlayerCurrnetIndex != 1 && clock.Elapsed.TotalSeconds < 5) Thread.Sleep(10);
-        return peer;
+        while (GlobalVariable.lanPlayerCurrnetIndex != index && clock.Elapsed.TotalSeconds < 5) Thread.Sleep(10);
     }
 
     /// <summary>The messages the peer reads up to and with the first of id.</summary>
