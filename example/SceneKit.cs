@@ -85,7 +85,7 @@ public static class SceneKit
         AnimationClip intro = new AnimationClip { name = "CameraIntro", length = 2 };
         intro.AddEvent(new AnimationEvent { time = 2, functionName = "GameStart" });
         camera.AddComponent<Animation>().clip = intro;
-        camera.transform.position = GlobalVariable.cameraDefaultPostion;
+        camera.transform.position = GlobalVariable.cameraDefaultPosition;
         camera.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
         return camera;
     }

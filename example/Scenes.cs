@@ -59,8 +59,8 @@ public static class Scenes
         sound.bowlHitFront = Clip("BowlHitFront");
         sound.bowlHitBack = Clip("BowlHitBack");
         sound.smallCoins = Clip("SmallCoins");
-        sound.machingSuccess = Clip("MachingSuccess");
-        sound.machingBattle = Clip("MachingBattle");
+        sound.matchingSuccess = Clip("MatchingSuccess");
+        sound.matchingBattle = Clip("MatchingBattle");
         sound.checkIn = Clip("CheckIn");
         return sound;
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Adunion4Unity
 {
     private static Adunion4Unity mInstance;
-    private readonly string AdndroidAdPackageName = "com.ltsdk.Sdk4Unity";
+    private readonly string AndroidAdPackageName = "com.ltsdk.Sdk4Unity";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     private readonly string AndroidPayClassName = "com.ltjoy.LtPaySdk2.LtPayJoy";
     private AndroidJavaClass mAndroidAdClass;
@@ -34,7 +34,7 @@ public class Adunion4Unity
     {
         if (null == mAndroidAdClass)
         {
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdPackageName);
         }
         if (null == mAndroidPayClass)
         {
@@ -63,12 +63,12 @@ public class Adunion4Unity
             mAndroidPayClass.CallStatic("onCreate", mActivity);
         }
         // 获取广告回调
-        GameObject AdAdVedioCallBack = new GameObject();
-        AdAdVedioCallBack.name = "AdVedioCallBack";
+        GameObject AdObject = new GameObject();
+        AdObject.name = "AdVedioCallBack";
         // The handler name is registered with the native ad class before the component is added;
         // native results are sent to the GameObject by this name.
-        SetHandleName(AdAdVedioCallBack.name);
-        AdAdVedioCallBack.AddComponent<AdVedioCallBack>();
+        SetHandleName(AdObject.name);
+        AdObject.AddComponent<AdVedioCallBack>();
 
         // 支付回调
         GameObject PayObject = new GameObject();
@@ -185,7 +185,7 @@ public class Adunion4Unity
         mAndroidAdClass.CallStatic("showVideoIcon", imgName, position, x, y, w, h, animation);
     }
 
-    public void HiddenVideoIcon()
+    public void HideVideoIcon()
     {
         isShowVideoIcon = false;
         mAndroidAdClass.CallStatic("hiddenVideoIcon");
@@ -205,9 +205,9 @@ public class Adunion4Unity
         if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
         {
             float touchX = Input.GetTouch(0).position.x;
-            float toucjY = Input.GetTouch(0).position.y;
-            bool flag = mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", touchX, toucjY);
-            Debug.Log("+++ CheckInVideoIconArea : x: " + touchX + " y: " + toucjY+ "flag: " + flag);
+            float touchY = Input.GetTouch(0).position.y;
+            bool flag = mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", touchX, touchY);
+            Debug.Log("+++ CheckInVideoIconArea : x: " + touchX + " y: " + touchY+ "flag: " + flag);
             return flag;
         }
         return false;

@@ -39,7 +39,7 @@ public class BallController : MonoBehaviour {
 		if (isOutArea || GlobalVariable.isGameOver) {
 			GlobalVariable.gamePool.Despawn(transform);
 			GlobalVariable.gamePool.Despawn(ballShadow);
-			EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+			EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
 			isOutArea = false;
 			return;
 		}
@@ -60,10 +60,10 @@ public class BallController : MonoBehaviour {
 		ballShadow.position = new Vector3(transform.position.x, 0.0302f, transform.position.z + 0.12f);
 		if (transform.position.z >= 7) {
 			GameHelp.instance.StopPhoneArmature ();
-			mainCamera.position = GlobalVariable.cameraBattlePostion;
+			mainCamera.position = GlobalVariable.cameraBattlePosition;
 			mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
 		} else {
-			mainCamera.position = transform.position + GlobalVariable.cameraFollowPostion;
+			mainCamera.position = transform.position + GlobalVariable.cameraFollowPosition;
 		}
 		if (transform.position.z >= 6.5f) {
 			speed = 10;

@@ -105,15 +105,15 @@ public class BattleResultDialog : MonoBehaviour {
     public void Ok()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, this.gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, this.gameObject);
         // A loss without a lane buff reports experience only.
         if(rewardCoins == 0)
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "EA|" + expValue);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "EA|" + expValue);
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CAEA|" + rewardCoins + "|" + expValue);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CAEA|" + rewardCoins + "|" + expValue);
         }
     }
 

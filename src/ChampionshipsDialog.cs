@@ -30,7 +30,7 @@ public class ChampionshipsDialog : MonoBehaviour {
             // Entry fee is 10000 coins; the deduction itself is requested via the CD tip event.
             if(GlobalVariable.currentPlayer.playerCoins >= 10000)
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips,"CD|"+10000);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips,"CD|"+10000);
                 GlobalVariable.isChampionships = true;
                 // Close fires CloseDialog on this object before the lobby and championship panels
                 // are switched.
@@ -41,12 +41,12 @@ public class ChampionshipsDialog : MonoBehaviour {
             else
             {
                 SoundManage.Instance.NoMoney();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Lack of coins");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Lack of coins");
             }
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please your network");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please your network");
         }
     }
 
@@ -57,6 +57,6 @@ public class ChampionshipsDialog : MonoBehaviour {
     public void Close()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, this.gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, this.gameObject);
     }
 }

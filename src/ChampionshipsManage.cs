@@ -31,10 +31,10 @@ public class ChampionshipsManage : MonoBehaviour {
         List<Player> list = GlobalVariable.championshipsPlayerList;
         List<string> names = Utils.GetRandomList(botNames);
         list.Clear();
-        GlobalVariable.chamoionshipMyPlayerIndex = Random.Range(0, 8);
+        GlobalVariable.championshipMyPlayerIndex = Random.Range(0, 8);
         for (int i = 0; i < 8; i++)
         {
-            if (i == GlobalVariable.chamoionshipMyPlayerIndex)
+            if (i == GlobalVariable.championshipMyPlayerIndex)
             {
                 GlobalVariable.currentPlayer.playerChampionshipLevel = 1;
                 list.Add(GlobalVariable.currentPlayer);
@@ -72,7 +72,7 @@ public class ChampionshipsManage : MonoBehaviour {
     int GetOpponentIndex()
     {
         List<Player> list = GlobalVariable.championshipsPlayerList;
-        int my = GlobalVariable.chamoionshipMyPlayerIndex;
+        int my = GlobalVariable.championshipMyPlayerIndex;
         int size = 1 << GlobalVariable.championshipsLevel;
         for (int i = 0; i < list.Count; i++)
         {
@@ -106,7 +106,7 @@ public class ChampionshipsManage : MonoBehaviour {
     void StartGame()
     {
         GlobalVariable.VSPlayerIndex = 1;
-        GlobalVariable.VSPlayeBattleIndex = GlobalVariable.VSPlayerIndex;
+        GlobalVariable.VSPlayerBattleIndex = GlobalVariable.VSPlayerIndex;
         transform.parent.parent.GetComponent<Lobby>().ChangeScene(3);
     }
 }

@@ -35,7 +35,7 @@ public class CheckInDialog : MonoBehaviour {
     public void CloseDialog()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, this.gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, this.gameObject);
     }
 
     /// <summary>
@@ -49,11 +49,11 @@ public class CheckInDialog : MonoBehaviour {
         {
             if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.COINS)//钱
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|" + ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|" + ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
             }
             else if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.GEMS)//宝石
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "JA|"+ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "JA|"+ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
             }
         }
         else//球或则球Pin
@@ -62,7 +62,7 @@ public class CheckInDialog : MonoBehaviour {
             {
                 if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.CHECKIN)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Get Agate Ball");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Get Agate Ball");
                     // Hard-coded ball index 4 and pin index 2 below must match the rewards set up
                     // in the table.
                     GameDataManger.SetBallStatus(4, new BallModel(1));
@@ -72,7 +72,7 @@ public class CheckInDialog : MonoBehaviour {
             {
                 if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.CHECKIN)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Get Illusion Pin");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Get Illusion Pin");
                     GameDataManger.SetPinStatus(2, new PinModel(1));
                 }
             }
@@ -85,7 +85,7 @@ public class CheckInDialog : MonoBehaviour {
         GlobalVariable.currentLoginDays++;
         GameDataManger.SetLoginDays();
         GameDataManger.SetCheckInDay();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshLogin, null);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshLogin, null);
         // Prevents a second claim during the 2-second wait before closing.
         checkIn.interactable = false;
         Invoke("CheckInExit", 2.0f); 

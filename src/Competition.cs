@@ -29,7 +29,7 @@ public class Competition : MonoBehaviour {
     public DOTweenAnimation bottomBanner;        // 底部Banner
     public DOTweenAnimation topBanner;           // 顶部Banner
 
-    private float machingTime;                   // 动画时间
+    private float matchingTime;                   // 动画时间
     private Transform playerTransform;           // 机器人位置
     private int index;                           // 当前scene
     private int animTimes;                       // 奖金动画次数
@@ -160,7 +160,7 @@ public class Competition : MonoBehaviour {
         {
             if (GlobalVariable.currentPlayer.playerCoins >= ProductConfig.scenes[index].entryFee)
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.scenes[index].entryFee);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.scenes[index].entryFee);
                 // Lobby shows the Result dialog after a match only when this is false.
                 GlobalVariable.isChampionships = false;
                 // JoinGame runs 0.5 s later, after lanSceneIndex below is set.
@@ -171,19 +171,19 @@ public class Competition : MonoBehaviour {
             else
             {
                 SoundManage.Instance.NoMoney();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Lack of coins");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Lack of coins");
             }
         }
         else
         {
             SoundManage.Instance.NoMoney();
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please check your network");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please check your network");
         }
     }
 
     void JoinGame()
     {
-        // Cleared so MachPlayer starts exactly one search for this match.
+        // Cleared so MatchPlayer starts exactly one search for this match.
         isMatch = false;
         scenes.SetActive(false);
         vsPanel.SetActive(true);
@@ -201,15 +201,15 @@ public class Competition : MonoBehaviour {
         player1.transform.Find("Icon").Find("Level").Find("Value").GetComponent<Text>().text = "Lv:" + GlobalVariable.currentPlayer.playerLv;
 
         //匹配
-        Maching(true);
-        StartMaching();
+        Matching(true);
+        StartMatching();
     }
 
     /// <summary>
     /// 匹配
     /// </summary>
     /// <param name="isStart"></param>
-    public void Maching(bool isStart)
+    public void Matching(bool isStart)
     {
         //开始
         if (isStart)
@@ -236,7 +236,7 @@ public class Competition : MonoBehaviour {
     /// player, a new search replaces searchCoroutine so ExitMaching can still stop it. Any other
     /// outcome, including a timeout, ends in a bot named "Player".
     /// </summary>
-    IEnumerator SerachPlayer()
+    IEnumerator SearchPlayer()
     {
 
         string url = GlobalVariable.usersServer + "/v1/facebookUsers/selectRandom?userCount=1";
@@ -265,14 +265,14 @@ public class Competition : MonoBehaviour {
                 //获取玩家头像
                 UnityWebRequest www = UnityWebRequest.GetTexture("http://graph.facebook.com/" + facebookId + "/picture?type=normal");
                 // The avatar gets 15 s, far more than the 2 s lookup. If it fails, the fetched
-                // username is kept and MachingAI gives a bundled icon.
+                // username is kept and MatchingAI gives a bundled icon.
                 www.timeout = 15;
                 yield return www.Send();
 
                 //超时
                 if (www.isError)
                 {
-                     MachingAI(username);
+                     MatchingAI(username);
                     yield break;
                 }
                 // LoadImage replaces the 100x100 size with the image's own, so the sprite rect
@@ -309,23 +309,23 @@ public class Competition : MonoBehaviour {
                 player2.transform.Find("Icon").Find("Name").GetComponent<Text>().text = vsPlayer.playerName;
                 player2.transform.Find("Icon").Find("Level").Find("Value").GetComponent<Text>().text = "Lv:" + vsPlayer.playerLv;
                 vsPanel.transform.Find("WorldMap").GetComponent<DOTweenAnimation>().DOPause();
-                CancelInvoke("MachPlayer");
+                CancelInvoke("MatchPlayer");
 
                 Invoke("StopMatch", 1f);
 
-                SoundManage.Instance.MachingSuccess();
+                SoundManage.Instance.MatchingSuccess();
 
 
             }
             else
             {
-                searchCoroutine = StartCoroutine(SerachPlayer());
+                searchCoroutine = StartCoroutine(SearchPlayer());
             }
 
         }
         else //获取玩家失败
         {
-            MachingAI("Player");
+            MatchingAI("Player");
         }
 
     }
@@ -334,7 +334,7 @@ public class Competition : MonoBehaviour {
     /// Builds a bot opponent. Any name except "Player" gets a random icon from Icon/1 to Icon/15,
     /// while "Player" keeps a null icon and the prefab sprite.
     /// </summary>
-    private void MachingAI(string name)
+    private void MatchingAI(string name)
     {
         Texture2D icon = null;
 
@@ -369,39 +369,39 @@ public class Competition : MonoBehaviour {
         player2.transform.Find("Icon").Find("Name").GetComponent<Text>().text = vsPlayer.playerName;
         player2.transform.Find("Icon").Find("Level").Find("Value").GetComponent<Text>().text = "Lv:" + vsPlayer.playerLv;
         vsPanel.transform.Find("WorldMap").GetComponent<DOTweenAnimation>().DOPause();
-        CancelInvoke("MachPlayer");
+        CancelInvoke("MatchPlayer");
         Invoke("StopMatch", 1f);
 
-        SoundManage.Instance.MachingSuccess();
+        SoundManage.Instance.MatchingSuccess();
     }
 
 
-    void StartMaching()
+    void StartMatching()
     {
         worldMap.SetActive(true);
         // This is the integer overload, so the value is 1 or 2. Each tick removes 0.5 and the
         // first tick fires at once, so the search starts about 0.5 s or 1.5 s in.
-        machingTime = Random.Range(1, 3);
+        matchingTime = Random.Range(1, 3);
         playerTransform = worldMap.transform.Find("Player");
         // The marker keeps moving after the search begins. isMatch blocks a second search, and the
         // match handlers cancel the ticks.
-        InvokeRepeating("MachPlayer", 0f, 0.5f);
+        InvokeRepeating("MatchPlayer", 0f, 0.5f);
     }
 
-    void MachPlayer()
+    void MatchPlayer()
     {
-        SoundManage.Instance.MachingBattle();
+        SoundManage.Instance.MatchingBattle();
 
         float x = Random.Range(-135, 136);
         float y = Random.Range(-5, 231);
         playerTransform.GetComponent<RectTransform>().localPosition = new Vector2(x, y);
-        machingTime -= 0.5f;
+        matchingTime -= 0.5f;
 
         //停止匹配
-        if (!isMatch && machingTime <= 0)
+        if (!isMatch && matchingTime <= 0)
         {
             isMatch = true;
-           searchCoroutine = StartCoroutine(SerachPlayer());
+           searchCoroutine = StartCoroutine(SearchPlayer());
 
         }
     }
@@ -440,7 +440,7 @@ public class Competition : MonoBehaviour {
         DragonAnimManage.GetInstance().PlayAnimation(vsPanel.transform.Find("VS").gameObject, "newAnimation");
         yield return new WaitForSeconds(1f);
         GlobalVariable.VSPlayerIndex = 1;
-        GlobalVariable.VSPlayeBattleIndex = GlobalVariable.VSPlayerIndex;
+        GlobalVariable.VSPlayerBattleIndex = GlobalVariable.VSPlayerIndex;
         transform.parent.parent.GetComponent<Lobby>().ChangeScene(3);
     }
 
@@ -473,7 +473,7 @@ public class Competition : MonoBehaviour {
     public void StopMatching()
     {
         SoundManage.Instance.BtnClick();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "ExitMatching");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "ExitMatching");
     }
 
     public void LoginFacebook()
@@ -485,14 +485,14 @@ public class Competition : MonoBehaviour {
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "You've been logged in");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "You've been logged in");
         }
 
     }
 
     /// <summary>
     /// Stops the search, the marker ticks and a found match's countdown to the game before swapping
-    /// panels. Maching(false) restores the arrows for the current page.
+    /// panels. Matching(false) restores the arrows for the current page.
     /// </summary>
     public void ExitMaching()
     {
@@ -502,7 +502,7 @@ public class Competition : MonoBehaviour {
         {
             StopCoroutine(searchCoroutine);
         }
-        CancelInvoke("MachPlayer");
+        CancelInvoke("MatchPlayer");
         CancelInvoke("StopMatch");
         CancelInvoke("CoinsAnim");
         vsPanel.transform.Find("Coins").Find("Num").GetComponent<Text>().DOKill();
@@ -512,6 +512,6 @@ public class Competition : MonoBehaviour {
         worldMap.SetActive(false);
         vsPanel.SetActive(false);
         scenes.SetActive(true);
-        Maching(false);
+        Matching(false);
     }
 }

@@ -19,8 +19,8 @@ public class EventListener : MonoBehaviour {
     {
         if (result == "Ok")
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|" + FREE_REWARD_COINS);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.FreeCoinsReset);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|" + FREE_REWARD_COINS);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.FreeCoinsReset);
         }
     }
 
@@ -30,13 +30,13 @@ public class EventListener : MonoBehaviour {
     public void PurchaseSuccess(string payStr)
     {
         ProductConfig.GemPropertry gem = ProductConfig.gems[GlobalVariable.iapIndex];
-        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "JA|" + gem.gemsNum);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "JA|" + gem.gemsNum);
         GameDataManger.SetBuyPrice(gem.gemsPrice);
         if (GlobalVariable.adStatus && GameData.GetInt("NoAds", 0) != 0)
         {
             GlobalVariable.adStatus = false;
             GameDataManger.SetADStatus();
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ClearAD);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ClearAD);
         }
     }
 }

@@ -42,16 +42,16 @@ public class EventsManage
         }
     }
 
-    public void TriigerEvent(EventsKey key)
+    public void TriggerEvent(EventsKey key)
     {
-        TriigerEvent(key, null);
+        TriggerEvent(key, null);
     }
 
     /// <summary>
     /// Calls a copy of the handler list, so a handler may attach or detach while it runs; one
     /// detached during the dispatch is still called this time.
     /// </summary>
-    public void TriigerEvent(EventsKey key, object data)
+    public void TriggerEvent(EventsKey key, object data)
     {
         Action<object>[] handlers;
         lock (events)

@@ -78,7 +78,7 @@ public class GameManage : MonoBehaviour
     //清除所有瓶子，重新摆放
     private void ResetAllBottle()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleRestAll);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleRestAll);
         DestroyImmediate(bottleObject.gameObject);
         CreateBottle();
     }
@@ -96,7 +96,7 @@ public class GameManage : MonoBehaviour
     {
         SetScore(tempScore);
         tempScore = 0;
-        Camera.main.transform.position = GlobalVariable.cameraDefaultPostion;
+        Camera.main.transform.position = GlobalVariable.cameraDefaultPosition;
         Camera.main.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
 
         if (round == 5)
@@ -111,8 +111,8 @@ public class GameManage : MonoBehaviour
         else
         {
             CreateBowl();
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleClear);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleClear);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleReset);
         }
     }
 
@@ -138,7 +138,7 @@ public class GameManage : MonoBehaviour
             }
             else
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                 tempNumBowl = 2;
             }
         }
@@ -158,7 +158,7 @@ public class GameManage : MonoBehaviour
             }
             else
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
             }
             tempNumBowl = 3;
         }
@@ -195,7 +195,7 @@ public class GameManage : MonoBehaviour
 
     private void Tips(string tips)
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, tips);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, tips);
         SoundManage.Instance.ClapHand();
     }
 

@@ -208,7 +208,7 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.SWITCHPALYTYPE;
-        operate.x = GlobalVariable.lanPlayerCurrnetIndex.ToString();
+        operate.x = GlobalVariable.lanPlayerCurrentIndex.ToString();
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
 
@@ -241,7 +241,7 @@ public class GameMgr : Singleton<GameMgr>
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.CurrentPlayer;
-        operate.x = GlobalVariable.lanPlayerCurrnetIndex.ToString();
+        operate.x = GlobalVariable.lanPlayerCurrentIndex.ToString();
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
     }
@@ -348,14 +348,14 @@ public class GameMgr : Singleton<GameMgr>
                     Debug.Log("Battle");
                     if (PlayType == PlayType.Host)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.StartLocalGame, PlayType.ToString());
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.StartLocalGame, PlayType.ToString());
                     }
                     else
                     {
                         // Any side that is not the host takes the guest role on receiving
                         // STARTBATTLE.
                         PlayType = PlayType.Guest;
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.StartLocalGame, PlayType.ToString());
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.StartLocalGame, PlayType.ToString());
                     }
                     break;
                 case (int)OperateType.BALLPOSITION:
@@ -401,7 +401,7 @@ public class GameMgr : Singleton<GameMgr>
                     break;
                 case (int)OperateType.SWITCHPALYTYPE:
 
-                    GlobalVariable.lanPlayerCurrnetIndex = int.Parse(operate.x);
+                    GlobalVariable.lanPlayerCurrentIndex = int.Parse(operate.x);
                     // Each side flips its role whenever a switch arrives, so both stay opposite
                     // only if every switch is delivered exactly once.
                     if (PlayType == PlayType.Host)
@@ -432,15 +432,15 @@ public class GameMgr : Singleton<GameMgr>
                 case (int)OperateType.ARCSPEED:
                     break;
                 case (int)OperateType.CurrentPlayer:
-                    GlobalVariable.lanPlayerCurrnetIndex = int.Parse(operate.x);
+                    GlobalVariable.lanPlayerCurrentIndex = int.Parse(operate.x);
                     break;
                 case (int)OperateType.SendPlayerInfo:
 
-                    MulitPlayerUser mulitPlayer = JsonMapper.ToObject<MulitPlayerUser>(operate.x);
+                    MulitPlayerUser multiPlayerUser = JsonMapper.ToObject<MulitPlayerUser>(operate.x);
                     // Fields not sent in the profile are filled with null or 0.
-                    GlobalVariable.battlePlayer = new Player(mulitPlayer.userName,mulitPlayer.userFbId,
-                                                             null,int.Parse(mulitPlayer.userLevel),
-                                                             int.Parse(mulitPlayer.userExp),0,int.Parse(mulitPlayer.userCoins),0,0,0,0,0);
+                    GlobalVariable.battlePlayer = new Player(multiPlayerUser.userName,multiPlayerUser.userFbId,
+                                                             null,int.Parse(multiPlayerUser.userLevel),
+                                                             int.Parse(multiPlayerUser.userExp),0,int.Parse(multiPlayerUser.userCoins),0,0,0,0,0);
                     // Only the guest answers with its own profile, so the exchange stops after one
                     // round trip instead of echoing back and forth.
                     if (PlayType == PlayType.Guest)

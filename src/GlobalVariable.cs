@@ -31,7 +31,7 @@ public static class GlobalVariable
     public static Player currentPlayer;
     public static int currentLoginDays;
     public static int currentLevelUpExp;
-    public static int chamoionshipMyPlayerIndex;
+    public static int championshipMyPlayerIndex;
     public static float rewardTime;
     public static bool isFreeReward;
     //lan
@@ -43,7 +43,7 @@ public static class GlobalVariable
     public static int lanSceneIndex;
     public static string lanRoomName;
     public static int lanPlayerIndex;
-    public static int lanPlayerCurrnetIndex;
+    public static int lanPlayerCurrentIndex;
     public const string SERVER_WAIT = "Waiting for player to join...";
     public const string SERVER_PLAYER_JOIN = "Player join success,game will start in 3 seconds.";
     public const string CLIENT_JOIN = "connected success,game will start";
@@ -53,7 +53,7 @@ public static class GlobalVariable
     //vs
     public static Battle vsBattle;
     public static int VSPlayerIndex;
-    public static int VSPlayeBattleIndex;
+    public static int VSPlayerBattleIndex;
     public static bool isChampionships;
     
     //游戏结束标识
@@ -65,29 +65,29 @@ public static class GlobalVariable
     public static bool adStatus = true;
 
     //角色固定摄像机位置
-    public static Vector3 cameraDefaultPostion = new Vector3(0f, 0.9f, -10.5f);
+    public static Vector3 cameraDefaultPosition = new Vector3(0f, 0.9f, -10.5f);
     //摄像机角度
     public static Vector3 cameraDefaultRotation = new Vector3(15, 0, 0);
     //摄像机打保龄球位置
-    public static Vector3 cameraBattlePostion = new Vector3(-1.14f, 0.9f, 6.38f);
+    public static Vector3 cameraBattlePosition = new Vector3(-1.14f, 0.9f, 6.38f);
     public static Vector3 cameraBattleRotation = new Vector3(25, 27.5f, 0);
   
 
     //默认跟随球摄相机的位置
-    public static Vector3 cameraFollowPostion = new Vector3(0,0.25f,-1);
+    public static Vector3 cameraFollowPosition = new Vector3(0,0.25f,-1);
     /// <summary>
     /// 0 when width/height is at most 0.5 (tall screens), otherwise 1; set at startup.
     /// </summary>
     public static int scaleWidthOrHeight = 1;
 
-    public static bool isSpalsh = true;
+    public static bool isSplash = true;
 
     public static int iapIndex = 0;
 
     //VS在房间时的摄像机位置
-    public static Vector3 WAIT_PLAYER_CAMERA_POSTION = new Vector3(-1.75f, 1.35f, -10.5f);
+    public static Vector3 WAIT_PLAYER_CAMERA_POSITION = new Vector3(-1.75f, 1.35f, -10.5f);
     public static Vector3 WAIT_PLAYER_CAMERA_ROTATION = new Vector3(15, 45, 0);
-    public static Vector3 DEFAULT_CAMERA_POSTION = new Vector3(0f, 0.90f, -10.5f);
+    public static Vector3 DEFAULT_CAMERA_POSITION = new Vector3(0f, 0.90f, -10.5f);
     public static Vector3 DEFAULT_CAMERA_ROTATION = new Vector3(15, 0, 0);
 
     //表示个人信息在设置界面是否修改完成

@@ -59,7 +59,7 @@ public class Lobby : MonoBehaviour {
         if (!GlobalVariable.isChampionships && GlobalVariable.vsBattle!=null && GlobalVariable.vsBattle.isOver)
         {
             GlobalVariable.vsBattle.isOver = false;
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Result");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Result");
         }
         #endregion
         FunctionInterface.HideBanner();
@@ -119,7 +119,7 @@ public class Lobby : MonoBehaviour {
                 if (!HttpManage.GetNetworkStatus())
                 {
                     SoundManage.Instance.NoMoney();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please check your network");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please check your network");
                     return;
                 }
                 SoundManage.Instance.BtnClick();
@@ -129,11 +129,11 @@ public class Lobby : MonoBehaviour {
                 if (!HttpManage.GetNetworkStatus())
                 {
                     SoundManage.Instance.NoMoney();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please check your network");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please check your network");
                     return;
                 }
                 SoundManage.Instance.BtnClick();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "ChampionshipsShow");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "ChampionshipsShow");
                 break;
             case "LAN":
                 SoundManage.Instance.BtnClick();
@@ -164,14 +164,14 @@ public class Lobby : MonoBehaviour {
     public void CheckIn()
     {
         SoundManage.Instance.BtnClick();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "CheckInShow");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "CheckInShow");
 
     }
 
     public void Setting()
     {
         SoundManage.Instance.BtnClick();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Setting");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Setting");
     }
     void LANRoom()
     {

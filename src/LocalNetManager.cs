@@ -19,9 +19,9 @@ public class LocalNetManager : Singleton<LocalNetManager>
     public ClientType clientType;
 
     Thread clientSocketThread; //TCP的通信线程
-    TcpClient tcpclient; //TCP 客户端
-    TcpListener tcplisten; //TCP 监听器
-    NetworkStream steam;
+    TcpClient tcpClient; //TCP 客户端
+    TcpListener tcpListener; //TCP 监听器
+    NetworkStream stream;
     Client client = new Client(); //udp client，接收广播
     Server server = new Server();//udp server，向外广播
 
@@ -41,13 +41,13 @@ public class LocalNetManager : Singleton<LocalNetManager>
     public void CloseClient()
     {
         client.Close();
-        if (steam != null)
+        if (stream != null)
         {
-            steam.Close();
+            stream.Close();
         }
-        if (tcpclient != null)
+        if (tcpClient != null)
         {
-            tcpclient.Close();
+            tcpClient.Close();
         }
     }
     #endregion
@@ -84,12 +84,12 @@ public class LocalNetManager : Singleton<LocalNetManager>
         {
             clientSocketThread = new Thread(() =>
             {
-                tcpclient = new TcpClient(room.Ip, port);
+                tcpClient = new TcpClient(room.Ip, port);
                 while (true)
                 {
-                    steam = tcpclient.GetStream();
+                    stream = tcpClient.GetStream();
                     Byte[] recvBytes = new Byte[1024];
-                    int bytes = steam.Read(recvBytes, 0, 1024);
+                    int bytes = stream.Read(recvBytes, 0, 1024);
                     if (bytes > 0)
                     {
                         string recvStr = Encoding.UTF8.GetString(recvBytes, 0, bytes);
@@ -113,19 +113,19 @@ public class LocalNetManager : Singleton<LocalNetManager>
     /// </summary>
     public void StartHostServer()
     {
-        tcplisten = new TcpListener(IPAddress.Any, port);
-        tcplisten.Start();
+        tcpListener = new TcpListener(IPAddress.Any, port);
+        tcpListener.Start();
         Debug.Log("waiting for a client");
-        tcpclient = tcplisten.AcceptTcpClient();
+        tcpClient = tcpListener.AcceptTcpClient();
         Debug.Log("Client connect");
         //关闭 udpserver
         CloseUdpServer();
         //处理接受到的消息
         while (true)
         {
-            steam = tcpclient.GetStream();
+            stream = tcpClient.GetStream();
             Byte[] recvBytes = new Byte[1024];
-            int bytes = steam.Read(recvBytes, 0, 1024);
+            int bytes = stream.Read(recvBytes, 0, 1024);
             if (bytes > 0)
             {
                 string recvStr = Encoding.UTF8.GetString(recvBytes, 0, bytes);
@@ -148,17 +148,17 @@ public class LocalNetManager : Singleton<LocalNetManager>
         {
             clientSocketThread.Abort();
         }
-        if (tcpclient != null)
+        if (tcpClient != null)
         {
-            tcpclient.Close();
+            tcpClient.Close();
         }
-        if (tcplisten != null)
+        if (tcpListener != null)
         {
-            tcplisten.Stop();
+            tcpListener.Stop();
         }
-        if (steam != null)
+        if (stream != null)
         {
-            steam.Close();
+            stream.Close();
         }
         if (clientSocketThread != null)
         {
@@ -205,12 +205,12 @@ public class LocalNetManager : Singleton<LocalNetManager>
     /// <param name="str"></param>
     public void SendMsg(string str)
     {
-        if (tcpclient != null && tcpclient.Connected)
+        if (tcpClient != null && tcpClient.Connected)
         {
-            steam = tcpclient.GetStream();
+            stream = tcpClient.GetStream();
             Byte[] sendBytes = Encoding.UTF8.GetBytes(str);
-            steam.Write(sendBytes, 0, sendBytes.Length);
-            steam.Flush();
+            stream.Write(sendBytes, 0, sendBytes.Length);
+            stream.Flush();
         }
     }
 

@@ -48,13 +48,13 @@ public class MoneyManage : MonoBehaviour {
     void AddCoins(int coins)
     {
         GlobalVariable.currentPlayer.playerCoins += coins;
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
     }
 
     void AddJewel(int jewel)
     {
         GlobalVariable.currentPlayer.playerJewel += jewel;
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
     }
 
     /// <summary>
@@ -70,6 +70,6 @@ public class MoneyManage : MonoBehaviour {
             player.playerLv++;
         }
         GlobalVariable.currentLevelUpExp = Utils.GetNextLevelExp(player.playerLv);
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Exp");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Exp");
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 public class MultiPlayerBallController : MonoBehaviour
 {
 	private Vector3 startVector;
-	private Vector3 lastPostion;
+	private Vector3 lastPosition;
 	private float acex = 0f;
 	private bool isController = false;
 
@@ -18,9 +18,9 @@ public class MultiPlayerBallController : MonoBehaviour
 		this.isController = isController;
 		// MultiPlayerManage turns physics on at the first step of the shot.
 		GetComponent<Rigidbody> ().isKinematic = true;
-		lastPostion = transform.position;
+		lastPosition = transform.position;
 		if (isController) {
-			GameMgr.instance.SendBallPosition (lastPostion);
+			GameMgr.instance.SendBallPosition (lastPosition);
 		}
 	}
 
@@ -35,7 +35,7 @@ public class MultiPlayerBallController : MonoBehaviour
 	{
 		if (transform.position.z >= GlobalVariable.bowlOutAreaDistance || GlobalVariable.isGameOver) {
 			GlobalVariable.gamePool.Despawn(transform);
-			EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+			EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
 			return;
 		}
 		if (!isController) {
@@ -58,9 +58,9 @@ public class MultiPlayerBallController : MonoBehaviour
 		if (Input.mousePosition.y >= Screen.height / 10f && Input.touchCount < 2) {
 			GetTouchInput();
 		}
-		if (transform.position != lastPostion) {
-			lastPostion = transform.position;
-			GameMgr.instance.SendBallPosition (lastPostion);
+		if (transform.position != lastPosition) {
+			lastPosition = transform.position;
+			GameMgr.instance.SendBallPosition (lastPosition);
 		}
 	}
 
@@ -76,7 +76,7 @@ public class MultiPlayerBallController : MonoBehaviour
 	void GetTouchInput() {
 		if (Input.GetMouseButtonDown(0)) {
 			startVector = Input.mousePosition;
-			MultiPlayerManage.Instance.ShowAndHideSocre (false);
+			MultiPlayerManage.Instance.ShowAndHideScore (false);
 		}
 		if (Input.GetMouseButton(0)) {
 			//向上滑动超过100像素投出

@@ -66,10 +66,10 @@ public class MultiPlayerBottle : MonoBehaviour {
     private void BottleDown(object data)
     {
         //第一轮
-        if (GlobalVariable.lanPlayerCurrnetIndex == 1)
+        if (GlobalVariable.lanPlayerCurrentIndex == 1)
         {
             //当前身份标识是服务器客户端和当前标识一致
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
             {
                 // data must be the boxed int index raised by MultiPlayerBowl.
                 bottleImage[(int)data].sprite = bottleOff;
@@ -79,7 +79,7 @@ public class MultiPlayerBottle : MonoBehaviour {
 
         }else
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex) { 
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex) { 
             bottleImage[(int)data].sprite = bottleOff;
              Singleton<GameMgr>.instance.SendDownBottle(data.ToString());
             }

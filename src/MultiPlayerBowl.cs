@@ -34,16 +34,16 @@ public class MultiPlayerBowl : MonoBehaviour
                     isScore = true;
                     // Only the player whose turn it is adds to the score, to the tally for the
                     // current turn index.
-                    if (GlobalVariable.lanPlayerCurrnetIndex == 2)
+                    if (GlobalVariable.lanPlayerCurrentIndex == 2)
                     {
                         //当前身份标识是服务器客户端和当前标识一致
-                        if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+                        if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
                         {
                             MultiPlayerManage.Instance.clientTempScore++;
                         }
                     }else
                     {
-                        if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+                        if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
                         {
                             MultiPlayerManage.Instance.serverTempSocre++;
                         }
@@ -51,7 +51,7 @@ public class MultiPlayerBowl : MonoBehaviour
                     // The down event fires on every client, but MultiPlayerBottle only acts on it
                     // for the player whose turn it is.
                     GlobalVariable.downBottleList.Add(index);
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.BottleDown, index);
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.BottleDown, index);
                 }
             }
         }

@@ -94,7 +94,7 @@ public class MultiPlayerManage : MonoBehaviour
         GameMgr.instance.StartSendHeartBeat();
         GlobalVariable.isGameOver = false;
 		gameScene =  (GameObject)Instantiate(scenes[GlobalVariable.lanSceneIndex]);
-        GlobalVariable.lanPlayerCurrnetIndex = 1;
+        GlobalVariable.lanPlayerCurrentIndex = 1;
         GameMgr.instance.SendCurrentPlayer();
 		mainCamera = Camera.main.transform;
 		CreateBottle ();
@@ -122,7 +122,7 @@ public class MultiPlayerManage : MonoBehaviour
 	void FixedUpdate ()
     {
         if (isStartTime) {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE) {
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE) {
                 playerServerTime += Time.deltaTime;
             }
             else {
@@ -153,7 +153,7 @@ public class MultiPlayerManage : MonoBehaviour
             if(ballObject.position.z >= 7)
             {
                 Time.fixedDeltaTime = 0.005f;
-                mainCamera.position = GlobalVariable.cameraBattlePostion;
+                mainCamera.position = GlobalVariable.cameraBattlePosition;
                 mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
             }else
             {
@@ -230,7 +230,7 @@ public class MultiPlayerManage : MonoBehaviour
         // turn.
         if (isShowClientScore)
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE) {
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE) {
                 print("showServer");
                 StartCoroutine(ShowServerScore(serverTempSocre));
             } else {
@@ -295,15 +295,15 @@ public class MultiPlayerManage : MonoBehaviour
         player1Choose.enabled = true;
         player2Choose.enabled = false;
         isStartTime = true;
-        if (GlobalVariable.lanPlayerIndex == GlobalVariable.lanPlayerCurrnetIndex) {
-            TunrAmin(true);
+        if (GlobalVariable.lanPlayerIndex == GlobalVariable.lanPlayerCurrentIndex) {
+            TurnAnim(true);
             CreateBowl(true);
             isBottleActivity = true;
 			GameHelp.instance.PlayHelpArmature();
         }else
         {
-            TunrAmin(false);
-            mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSTION, 1.0f);
+            TurnAnim(false);
+            mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSITION, 1.0f);
             mainCamera.DORotate(GlobalVariable.WAIT_PLAYER_CAMERA_ROTATION, 1f);
 			CreateBowl (false);
         }
@@ -311,7 +311,7 @@ public class MultiPlayerManage : MonoBehaviour
     }
 
     //展示回合动画
-    void TunrAmin(bool isYour)
+    void TurnAnim(bool isYour)
     {
         turnImage.sprite = isYour ? yourTurn : oppoTurn;
         turnImage.SetNativeSize();
@@ -323,9 +323,9 @@ public class MultiPlayerManage : MonoBehaviour
 
     void HideScore()
     {
-        ShowAndHideSocre(false);
+        ShowAndHideScore(false);
     }
-    public void ShowAndHideSocre(bool isShow)
+    public void ShowAndHideScore(bool isShow)
     {
         scores.GetComponent<RectTransform>().DOAnchorPosX(isShow ? 260 : -120, 0.2f);
     }
@@ -360,14 +360,14 @@ public class MultiPlayerManage : MonoBehaviour
 	/// </summary>
 	void SendDownBottle()
     {
-        if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE)
+        if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE)
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
             {
                 GameMgr.instance.SendDownResult(JsonMapper.ToJson(GlobalVariable.downBottleList));
             }
         }
-        else if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+        else if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
         {
             GameMgr.instance.SendDownResult(JsonMapper.ToJson(GlobalVariable.downBottleList));
         }
@@ -382,15 +382,15 @@ public class MultiPlayerManage : MonoBehaviour
     {
         SetServerScore(score);
         yield return new WaitForSeconds(1);
-        if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE)
+        if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE)
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
             {
                 // serverTempRound trails serverRound, so the switch happens once per finished
                 // frame and not after a first ball.
                 if (serverTempRound < serverRound)
                 { 
-                    GlobalVariable.lanPlayerCurrnetIndex = GlobalVariable.TWO;
+                    GlobalVariable.lanPlayerCurrentIndex = GlobalVariable.TWO;
                     SwitchPlayer();
                     serverTempRound = serverRound;
                 }
@@ -430,13 +430,13 @@ public class MultiPlayerManage : MonoBehaviour
     {
         SetClientScore(score);
         yield return new WaitForSeconds(1);
-        if(GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.TWO)
+        if(GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.TWO)
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
             {
                 if (clientTempRound < clientRound)
                 { 
-                    GlobalVariable.lanPlayerCurrnetIndex = GlobalVariable.ONE;
+                    GlobalVariable.lanPlayerCurrentIndex = GlobalVariable.ONE;
                     SwitchPlayer();
                     clientTempRound = clientRound;
                 }
@@ -476,14 +476,14 @@ public class MultiPlayerManage : MonoBehaviour
     /// </summary>
     void ShowScore()
     {
-		if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE)
+		if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE)
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
             {
                 GameMgr.instance.SendResult(serverTempSocre, GlobalVariable.lanPlayerIndex);
             }
         }
-        else if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+        else if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
         {
 			GameMgr.instance.SendResult(clientTempScore, GlobalVariable.lanPlayerIndex);
         }
@@ -496,9 +496,9 @@ public class MultiPlayerManage : MonoBehaviour
     /// </summary>
     private void ChangePlayer()
     {
-        if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.lanPlayerIndex)
+        if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.lanPlayerIndex)
         {
-            if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE)
+            if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE)
             {
                 player1Choose.enabled = true;
                 player2Choose.enabled = false;
@@ -509,8 +509,8 @@ public class MultiPlayerManage : MonoBehaviour
             }
             GlobalVariable.downBottleList.Clear();
 			GameHelp.instance.PlayHelpArmature();
-            TunrAmin(true);
-			mainCamera.DOMove(GlobalVariable.DEFAULT_CAMERA_POSTION, 1.0f);
+            TurnAnim(true);
+			mainCamera.DOMove(GlobalVariable.DEFAULT_CAMERA_POSITION, 1.0f);
 			mainCamera.DORotate(GlobalVariable.DEFAULT_CAMERA_ROTATION, 1f);
 			CreateBowl (true);
 			isBottleActivity = true;
@@ -519,7 +519,7 @@ public class MultiPlayerManage : MonoBehaviour
 
         }else
         {
-			if (GlobalVariable.lanPlayerCurrnetIndex == GlobalVariable.ONE)
+			if (GlobalVariable.lanPlayerCurrentIndex == GlobalVariable.ONE)
             {
                 player1Choose.enabled = true;
                 player2Choose.enabled = false;
@@ -529,15 +529,15 @@ public class MultiPlayerManage : MonoBehaviour
                 player2Choose.enabled = true;
             }
             GlobalVariable.downBottleList.Clear();
-            TunrAmin(false);
-            mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSTION, 1.0f);
+            TurnAnim(false);
+            mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSITION, 1.0f);
             mainCamera.DORotate(GlobalVariable.WAIT_PLAYER_CAMERA_ROTATION, 1f);
 			CreateBowl (false);
 
         }
-        EventsManage.GetInstance ().TriigerEvent (EventsKey.BottleClear,null);
-        EventsManage.GetInstance ().TriigerEvent (EventsKey.BottleReset,null);
-        ShowAndHideSocre(true);
+        EventsManage.GetInstance ().TriggerEvent (EventsKey.BottleClear,null);
+        EventsManage.GetInstance ().TriggerEvent (EventsKey.BottleReset,null);
+        ShowAndHideScore(true);
         Invoke("HideScore", 2.0f);
     }
     /// <summary>
@@ -558,12 +558,12 @@ public class MultiPlayerManage : MonoBehaviour
     /// </summary>
     void ClearAllBottle()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleRestAll, null);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleRestAll, null);
         DestroyImmediate(bottleObject.gameObject);
     }
     void ResetCamera()
     {
-        Camera.main.transform.position = GlobalVariable.cameraDefaultPostion;
+        Camera.main.transform.position = GlobalVariable.cameraDefaultPosition;
         Camera.main.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
     }
 
@@ -588,14 +588,14 @@ public class MultiPlayerManage : MonoBehaviour
                     serverTempNumBowl = GlobalVariable.ONE;
                     ClearAllBottle();
                     CreateBottle();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                     SoundManage.Instance.ClapHand();
                 }else
                 {
                     serverScoreItems[serverRound].SetScore(0, score);
                     serverScoreItems[serverRound].ShowScore();
                     serverTempNumBowl = GlobalVariable.TWO;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                 }
                 ResetCamera();
             }
@@ -605,7 +605,7 @@ public class MultiPlayerManage : MonoBehaviour
                 if (score + serverScoreItems[serverRound].scores[0].Value == GlobalVariable.TEN)
                 {
 					serverScoreItems[serverRound].isSpare = true;
-					EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "sharp");
+					EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "sharp");
                     SoundManage.Instance.ClapHand();
                 }
                 serverScoreItems[serverRound].SetScore(serverTempNumBowl - 1, score);
@@ -625,13 +625,13 @@ public class MultiPlayerManage : MonoBehaviour
                 {
                     print("Strike全中");
                     serverScoreItems[serverRound].isStrike = true;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                     SoundManage.Instance.ClapHand();
                     ClearAllBottle();
                     CreateBottle();
                 }else
                 {
-					EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+					EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
 				}
                 serverScoreItems[serverRound].SetScore(serverTempNumBowl - 1, score);
                 serverScoreItems[serverRound].ShowScore();
@@ -647,7 +647,7 @@ public class MultiPlayerManage : MonoBehaviour
                         serverScoreItems[serverRound].SetScore(serverTempNumBowl - 1, score);
                         serverScoreItems[serverRound].ShowScore();
 						serverTempNumBowl = GlobalVariable.THREE;
-						EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "sharp");
+						EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "sharp");
                         SoundManage.Instance.ClapHand();
                         ClearAllBottle();
                         CreateBottle();
@@ -665,12 +665,12 @@ public class MultiPlayerManage : MonoBehaviour
                 {
                     if (score == GlobalVariable.TEN)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                         ClearAllBottle();
                         CreateBottle();
                     }else
                     {
-						EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+						EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                         
                     }
                     serverScoreItems[4].SetScore(serverTempNumBowl - 1, score);
@@ -720,7 +720,7 @@ public class MultiPlayerManage : MonoBehaviour
                     clientTempNumBowl = GlobalVariable.ONE;
                     ClearAllBottle();
                     CreateBottle();
-					EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+					EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
 					SoundManage.Instance.ClapHand();
                 }
                 else
@@ -728,7 +728,7 @@ public class MultiPlayerManage : MonoBehaviour
                     clientScoreItems[clientRound].SetScore(0, score);
                     clientScoreItems[clientRound].ShowScore();
                     clientTempNumBowl = GlobalVariable.TWO;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                 }
                 ResetCamera();
             }
@@ -738,7 +738,7 @@ public class MultiPlayerManage : MonoBehaviour
                 {
                     print("Spare补中");
                     clientScoreItems[clientRound].isSpare = true;
-					EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "sharp");
+					EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "sharp");
                     SoundManage.Instance.ClapHand();
                 } 
                 clientScoreItems[clientRound].SetScore(clientTempNumBowl - 1, score);
@@ -758,14 +758,14 @@ public class MultiPlayerManage : MonoBehaviour
                 {
                     print("Strike全中");
                     clientScoreItems[clientRound].isStrike = true;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                     SoundManage.Instance.ClapHand();
                     ClearAllBottle();
                     CreateBottle();
                 }
                 else
                 {
-					EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+					EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                 }
                 clientScoreItems[clientRound].SetScore(clientTempNumBowl - 1, score);
                 clientScoreItems[clientRound].ShowScore();
@@ -781,7 +781,7 @@ public class MultiPlayerManage : MonoBehaviour
                         clientScoreItems[clientRound].SetScore(clientTempNumBowl - 1, score);
                         clientScoreItems[clientRound].ShowScore();
 						clientTempNumBowl = GlobalVariable.THREE;
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "sharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "sharp");
                         SoundManage.Instance.ClapHand();
                         ClearAllBottle();
                         CreateBottle();
@@ -799,12 +799,12 @@ public class MultiPlayerManage : MonoBehaviour
                 {
                     if (score == GlobalVariable.TEN)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                         ClearAllBottle();
                         CreateBottle();
                     }else
                     {
-						EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+						EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                     }
                     clientScoreItems[4].SetScore(clientTempNumBowl - 1, score);
                     clientScoreItems[4].ShowScore();

@@ -70,20 +70,20 @@ public class PinItem : MonoBehaviour
                     if (GlobalVariable.currentPlayer.playerCoins >= ProductConfig.pins[index].unlockPrice)
                     {
                         SoundManage.Instance.BtnClick();
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.pins[index].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.pins[index].unlockPrice);
                         GameDataManger.SetPinStatus(index, new PinModel(PinStatus.UNLOCK));
 
                         //选中
                         GlobalVariable.currentPlayer.playerPinIndex = index;
                         //保存数据
                         GameDataManger.SetPlayerInfo();
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPinStatus, null);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPinStatus, null);
                     }
                     else
                     {
                         //金币不足
                         SoundManage.Instance.NoMoney();
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Lack of coins");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Lack of coins");
                     }
                 }
                 //钻石解锁
@@ -92,20 +92,20 @@ public class PinItem : MonoBehaviour
                     if(GlobalVariable.currentPlayer.playerJewel >= ProductConfig.pins[index].unlockPrice)
                     {
                         SoundManage.Instance.BtnClick();
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "JD|" + ProductConfig.pins[index].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "JD|" + ProductConfig.pins[index].unlockPrice);
                         GameDataManger.SetPinStatus(index, new PinModel(PinStatus.UNLOCK));
 
                         //选中
                         GlobalVariable.currentPlayer.playerPinIndex = index;
                         //保存数据
                         GameDataManger.SetPlayerInfo();
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPinStatus, null);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPinStatus, null);
                     }
                     else
                     {
                         //钻石不足
                         SoundManage.Instance.NoMoney();
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Lack of gems");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Lack of gems");
                     }
                 }
                 //签到解锁，目前不支持点击解锁
@@ -113,7 +113,7 @@ public class PinItem : MonoBehaviour
                 {
                     //提示通过签到解锁
                     SoundManage.Instance.NoMoney();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "By check-in get");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "By check-in get");
                 }
                 break;
             case "Use":
@@ -122,7 +122,7 @@ public class PinItem : MonoBehaviour
                 GlobalVariable.currentPlayer.playerPinIndex = index;
                 //保存数据
                 GameDataManger.SetPlayerInfo();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPinStatus, null);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPinStatus, null);
                 break;
         }
     }

@@ -60,7 +60,7 @@ public class PlayerInfo : MonoBehaviour {
 
     void AddCoin()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|500");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|500");
     }
 
 

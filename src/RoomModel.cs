@@ -8,9 +8,9 @@ public class RoomModel
     /// <summary>
     /// Stores the room name, host IP and whether the game has started.
     /// </summary>
-    public RoomModel(string roonName,string roomIp,bool isStart)
+    public RoomModel(string roomName,string roomIp,bool isStart)
     {
-        this.roomName = roonName;
+        this.roomName = roomName;
         this.roomIp = roomIp;
         this.isStart = isStart;
     }

@@ -52,8 +52,8 @@ public class SettingDialog : MonoBehaviour {
             GlobalVariable.currentPlayer.playerName = name;
             GameDataManger.SetPlayerInfo();
             GlobalVariable.personalIsCompleted = true;
-            EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Player");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Player");
         }
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, this.gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, this.gameObject);
     }
 }

@@ -25,8 +25,8 @@ public class SoundManage : MonoBehaviour {
     public AudioClip bowlHitBack;
     //其他
     public AudioClip smallCoins;
-    public AudioClip machingSuccess;
-    public AudioClip machingBattle;
+    public AudioClip matchingSuccess;
+    public AudioClip matchingBattle;
     public AudioClip checkIn;
 
     private AudioSource musicSource;
@@ -147,14 +147,14 @@ public class SoundManage : MonoBehaviour {
         PlaySound(smallCoins);
     }
 
-    public void MachingSuccess()
+    public void MatchingSuccess()
     {
-        PlaySound(machingSuccess);
+        PlaySound(matchingSuccess);
     }
 
-    public void MachingBattle()
+    public void MatchingBattle()
     {
-        PlaySound(machingBattle);
+        PlaySound(matchingBattle);
     }
 
     public void CheckIn()

@@ -7,13 +7,13 @@ public class Splash : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (!GlobalVariable.isSpalsh)
+        if (!GlobalVariable.isSplash)
         {
             gameObject.SetActive(false);
             lobby.SetActive(true);
         }
         else
-            GlobalVariable.isSpalsh = false;
+            GlobalVariable.isSplash = false;
     }
 
     // Update is called once per frame

@@ -220,12 +220,12 @@ public class Timer {
       /// loopCount is the number of callbacks before the finish callback; it is kept privately so
       /// ResetTimer can restore it.
       /// </summary>
-      public Timer(float interval1, int loopCount1, Action callback,Action finishCallbakcFunc = null) {
-            m_interval = interval1;
-            m_loopCount = loopCount1;
-            loopCount = loopCount1;
+      public Timer(float interval, int loopCount, Action callback,Action finishCallbackFunc = null) {
+            m_interval = interval;
+            m_loopCount = loopCount;
+            this.loopCount = loopCount;
             m_callbackAction = callback;
-            m_finishCallBackAction = finishCallbakcFunc;
+            m_finishCallBackAction = finishCallbackFunc;
             isRunning = false;
       }
 
@@ -286,12 +286,12 @@ public class FixedUpdateTimer {
       /// <summary>
       /// Same rules as Timer, but ticked from FixedUpdate; it has no ResetTimer.
       /// </summary>
-      public FixedUpdateTimer(float interval1, int loopCount1, Action callback,Action finishCallbakcFunc = null) {
-            m_interval = interval1;
-            m_loopCount = loopCount1;
-            loopCount = loopCount1;
+      public FixedUpdateTimer(float interval, int loopCount, Action callback,Action finishCallbackFunc = null) {
+            m_interval = interval;
+            m_loopCount = loopCount;
+            this.loopCount = loopCount;
             m_callbackAction = callback;
-            m_finishCallBackAction = finishCallbakcFunc;
+            m_finishCallBackAction = finishCallbackFunc;
             isRunning = false;
       }
 
@@ -335,12 +335,12 @@ public class UnScaleTimer {
       /// Same rules as Timer, kept in a separate list that is ticked after the scaled timers each
       /// frame.
       /// </summary>
-      public UnScaleTimer(float interval1, int loopCount1, Action callback,Action finishCallbakcFunc = null) {
-            m_interval = interval1;
-            m_loopCount = loopCount1;
-            loopCount = loopCount1;
+      public UnScaleTimer(float interval, int loopCount, Action callback,Action finishCallbackFunc = null) {
+            m_interval = interval;
+            m_loopCount = loopCount;
+            this.loopCount = loopCount;
             m_callbackAction = callback;
-            m_finishCallBackAction = finishCallbakcFunc;
+            m_finishCallBackAction = finishCallbackFunc;
             isRunning = false;
       }
 

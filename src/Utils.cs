@@ -55,7 +55,7 @@ public class Utils : MonoBehaviour {
         Debug.LogFormat(str,msg);
     }
 
-    public static void LogWarnning(string str, params object[] msg) {
+    public static void LogWarning(string str, params object[] msg) {
         Debug.LogWarningFormat(str, msg);
     }
 

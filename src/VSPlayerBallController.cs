@@ -12,7 +12,7 @@ public class VSPlayerBallController : MonoBehaviour {
 	private Rigidbody ballRigidbody;
 	private Vector3 eulerAngleVelocity = new Vector3(100,0,0);
 
-	private Vector3 ballPushOrgin;
+	private Vector3 ballPushOrigin;
 	private Vector3 ballPushDir;
 	private Vector3 startVector;
 	private float ballVelocity;
@@ -31,14 +31,14 @@ public class VSPlayerBallController : MonoBehaviour {
 	private float aiShootTime = 0.5f;
 	private float aiBallRunTime = 0.05f;
 
-	private float[] aiPostion = {-0.2f, -0.1f, 0.0f, 0.1f, 0.2f};
+	private float[] aiPosition = {-0.2f, -0.1f, 0.0f, 0.1f, 0.2f};
 	private float moveTime = 2f;
 	private float tempx = -0.1f;
 
 	private bool isAiShoot = false;
 	private int aiUnDownBottleCount = 0;
 	private int unDownBottleNumber = 0;
-	private float[] bottlePostionX = {0.0f, -0.125f, 0.125f, -0.25f, 0.0f, 0.25f, -0.375f, -0.125f, 0.125f, 0.375f};
+	private float[] bottlePositionX = {0.0f, -0.125f, 0.125f, -0.25f, 0.0f, 0.25f, -0.375f, -0.125f, 0.125f, 0.375f};
 
 
 
@@ -96,12 +96,12 @@ public class VSPlayerBallController : MonoBehaviour {
 			SoundManage.Instance.RollBall ();
 			GameHelp.instance.StopHelpArmature ();
 			GameHelp.instance.PlayPhoneArmature ();
-			EventsManage.GetInstance ().TriigerEvent (EventsKey.ShopAnim, "0");
+			EventsManage.GetInstance ().TriggerEvent (EventsKey.ShopAnim, "0");
 			ballShadow.GetComponent<MeshRenderer>().enabled = true;
 		} else {
 			isAiShoot = true;
 			aiBallRunTime = 0.05f;
-			EventsManage.GetInstance ().TriigerEvent (EventsKey.ShopAnim, "1");
+			EventsManage.GetInstance ().TriggerEvent (EventsKey.ShopAnim, "1");
 
 		}
 	}
@@ -115,9 +115,9 @@ public class VSPlayerBallController : MonoBehaviour {
 					moveTime -= Time.deltaTime;
 					if (moveTime <= 0) {
 						moveTime = UnityEngine.Random.Range(0.5f, 1f);
-						Vector3 randomPostion = new Vector3 (aiPostion [UnityEngine.Random.Range(0, 5)], ballTrans.position.y, ballTrans.position.z);
-						ballTrans.DOMoveX (randomPostion.x, moveTime);
-						ballShadow.DOMove (new Vector3 (randomPostion.x, 0.0302f, ballTrans.position.z + 0.12f), moveTime);
+						Vector3 randomPosition = new Vector3 (aiPosition [UnityEngine.Random.Range(0, 5)], ballTrans.position.y, ballTrans.position.z);
+						ballTrans.DOMoveX (randomPosition.x, moveTime);
+						ballShadow.DOMove (new Vector3 (randomPosition.x, 0.0302f, ballTrans.position.z + 0.12f), moveTime);
 						aiMoveTime--;
 					}
 				} else if (!isAiShoot) {//移动结束播放投掷动画
@@ -130,7 +130,7 @@ public class VSPlayerBallController : MonoBehaviour {
 						aiShootTime -= Time.deltaTime;
 						if (aiShootTime < 0) {
 							isAiShoot = true;
-							EventsManage.GetInstance ().TriigerEvent (EventsKey.ShopAnim, "1");
+							EventsManage.GetInstance ().TriggerEvent (EventsKey.ShopAnim, "1");
 						}
 					}
 				} else {//开始播放Ai的投掷特效
@@ -148,10 +148,10 @@ public class VSPlayerBallController : MonoBehaviour {
 					Quaternion rotation = Quaternion.Euler(eulerAngleVelocity * Time.deltaTime * speed * 2.8f);
 					if (aiUnDownBottleCount < 10) {
 						// Steers toward the x of the standing pin picked in InitBowl;
-						// unDownBottleNumber must be 0 to 9 to index bottlePostionX.
-						if (ballTrans.position.x < bottlePostionX [unDownBottleNumber]) {
+						// unDownBottleNumber must be 0 to 9 to index bottlePositionX.
+						if (ballTrans.position.x < bottlePositionX [unDownBottleNumber]) {
 							tempx = 0.05f;
-						} else if (ballTrans.position.x > bottlePostionX [unDownBottleNumber]) {
+						} else if (ballTrans.position.x > bottlePositionX [unDownBottleNumber]) {
 							tempx = -0.05f;
 						} else {
 							tempx = 0;
@@ -176,7 +176,7 @@ public class VSPlayerBallController : MonoBehaviour {
 						// From z 7 the physics step drops to 0.005 s near the pins; InitBowl puts
 						// it back to 0.02 s.
 						Time.fixedDeltaTime = 0.005f;
-						mainCamera.position = GlobalVariable.cameraBattlePostion;
+						mainCamera.position = GlobalVariable.cameraBattlePosition;
 						mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
 					} else {
 						mainCamera.position = Vector3.Lerp(new Vector3(mainCamera.position.x, mainCamera.position.y, ballTrans.position.z - 1.3f),
@@ -194,7 +194,7 @@ public class VSPlayerBallController : MonoBehaviour {
 			} else {
 				GlobalVariable.gamePool.Despawn(transform);
 				GlobalVariable.gamePool.Despawn(ballShadow);
-				EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+				EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
 				isOutArea = false;
 			}
 			return;
@@ -227,10 +227,10 @@ public class VSPlayerBallController : MonoBehaviour {
 				ballShadow.position = new Vector3(transform.position.x +  h * 0.12f * speed * Time.deltaTime, 0.0302f,transform.position.z + 0.12f);
 				if (ballTrans.position.z >= 7) {
 					GameHelp.instance.StopPhoneArmature ();
-					mainCamera.position = GlobalVariable.cameraBattlePostion;
+					mainCamera.position = GlobalVariable.cameraBattlePosition;
 					mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
 				} else {
-					mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPostion;
+					mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPosition;
 				}
 				if (ballTrans.position.z >= 6.5) {
 					speed = 10;
@@ -242,7 +242,7 @@ public class VSPlayerBallController : MonoBehaviour {
 		} else {
 			GlobalVariable.gamePool.Despawn(transform);
 			GlobalVariable.gamePool.Despawn(ballShadow);
-			EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+			EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
 			isOutArea = false;
 		}
 	}
@@ -250,7 +250,7 @@ public class VSPlayerBallController : MonoBehaviour {
 	void GetTouchInput() {
 		if (Input.GetMouseButtonDown(0)) {//按下记录按下保龄球的位置
 			startVector = Input.mousePosition;
-			VSPlayerManage.Instance.ShowAndHideSocre (false);
+			VSPlayerManage.Instance.ShowAndHideScore (false);
 		} 
 		if (Input.GetMouseButton(0)) {//按住判断并扔出保龄球
 			// A swipe upward of more than 100 × scaleX pixels from the press point throws the
@@ -261,12 +261,12 @@ public class VSPlayerBallController : MonoBehaviour {
 				SoundManage.Instance.RollBall ();
 				GameHelp.instance.StopHelpArmature ();
 				GameHelp.instance.PlayPhoneArmature ();
-				EventsManage.GetInstance ().TriigerEvent (EventsKey.ShopAnim, "0");
+				EventsManage.GetInstance ().TriggerEvent (EventsKey.ShopAnim, "0");
 				ballShadow.GetComponent<MeshRenderer>().enabled = true;
 				float scaleX = Camera.main.ScreenToWorldPoint(Input.mousePosition + (Input.mousePosition - startVector)
 					+ new Vector3(0, 0, 1.4f)).x;
 				ballVelocity = scaleX;
-				VSPlayerManage.Instance.ShowAndHideSocre (false);
+				VSPlayerManage.Instance.ShowAndHideScore (false);
 				// Snapped to three values rather than clamped: anything between -0.3 and 0.3
 				// becomes 0.
 				if (scaleX > 0.3f) {

@@ -30,11 +30,11 @@ public class VSPlayerBowl : MonoBehaviour
                 // Set before scoring so each pin adds one point at most until something clears the
                 // flag.
                 isScore = true;
-                if(GlobalVariable.VSPlayeBattleIndex == 1)
+                if(GlobalVariable.VSPlayerBattleIndex == 1)
                     VSPlayerManage.Instance.player1TempScore++;
                 else
                     VSPlayerManage.Instance.player2TempSocre++; 
-                EventsManage.GetInstance().TriigerEvent(EventsKey.BottleDown, index);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.BottleDown, index);
             }
         }
     }

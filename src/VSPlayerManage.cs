@@ -150,7 +150,7 @@ public class VSPlayerManage : MonoBehaviour {
         //玩家信息初始化
         InitPlayerInfo();
         //5s后每隔3s执行一次
-        InvokeRepeating("CheckNetWork", 5, 3f);
+        InvokeRepeating("CheckNetwork", 5, 3f);
     }
 
     private void InitGameInfo() {
@@ -234,7 +234,7 @@ public class VSPlayerManage : MonoBehaviour {
     /// </summary>
     private void FixedUpdate() {
         if (isStartTime) {
-            if (GlobalVariable.VSPlayeBattleIndex == 1) {
+            if (GlobalVariable.VSPlayerBattleIndex == 1) {
                 player1Time += Time.deltaTime;
             } else {
                 player2Time += Time.deltaTime;
@@ -257,11 +257,11 @@ public class VSPlayerManage : MonoBehaviour {
         gameInfo.SetActive(true);
 
         //判断第一局比赛哪个玩家先打
-        if (GlobalVariable.VSPlayeBattleIndex == 1) {
+        if (GlobalVariable.VSPlayerBattleIndex == 1) {
             isStartTime = true;
 
             CreateBowl(true,null);
-            TunrAmin(true);
+            TurnAnim(true);
             GameHelp.instance.PlayHelpArmature();
             player1Choose.enabled = true;
             player2Choose.enabled = false;
@@ -279,12 +279,12 @@ public class VSPlayerManage : MonoBehaviour {
             //改变camera位置
 
             //等待你回合，轨迹静止
-            mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSTION, 1);
+            mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSITION, 1);
             mainCamera.DORotate(GlobalVariable.WAIT_PLAYER_CAMERA_ROTATION, 1);
             isStartTime = true;
 
             CreateBowl(false,bottleObject.GetComponent<VSPlayerBowlManage>());
-            TunrAmin(false);
+            TurnAnim(false);
             player1Choose.enabled = false;
             player2Choose.enabled = true;
             player2ShootTime.DOFillAmount(0, 15).OnComplete(() => {
@@ -314,14 +314,14 @@ public class VSPlayerManage : MonoBehaviour {
     //清除所有瓶子
     private void ClearAllBottle() {
         //广播Event 清除瓶子对象
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleRestAll);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleRestAll);
         //销毁小瓶对象
         DestroyImmediate(bottleObject.gameObject);
     }
 
     //摄像机变换
     private void ResetCamera() {
-        Camera.main.transform.position = GlobalVariable.cameraDefaultPostion;
+        Camera.main.transform.position = GlobalVariable.cameraDefaultPosition;
         Camera.main.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
     }
 
@@ -337,7 +337,7 @@ public class VSPlayerManage : MonoBehaviour {
     //实际计算得分
     private void ShowScore() {
         //判断显示哪个成绩条
-        if (GlobalVariable.VSPlayeBattleIndex == 1) {
+        if (GlobalVariable.VSPlayerBattleIndex == 1) {
             SetPlayer1Score(player1TempScore);
             // The pending count is cleared after use so the next ball starts from zero.
             player1TempScore = 0;
@@ -362,9 +362,9 @@ public class VSPlayerManage : MonoBehaviour {
         else {
             //判断该哪个玩家玩
             ////轮到你回合
-            if (GlobalVariable.VSPlayeBattleIndex == GlobalVariable.VSPlayerIndex) {
+            if (GlobalVariable.VSPlayerBattleIndex == GlobalVariable.VSPlayerIndex) {
                 //先改变camera位置
-                mainCamera.DOMove(GlobalVariable.DEFAULT_CAMERA_POSTION, 1);
+                mainCamera.DOMove(GlobalVariable.DEFAULT_CAMERA_POSITION, 1);
                 mainCamera.DORotate(GlobalVariable.DEFAULT_CAMERA_ROTATION, 1);
                 CreateBowl(true,null);
                 player1Choose.enabled = true;
@@ -381,7 +381,7 @@ public class VSPlayerManage : MonoBehaviour {
             }
             else {
                 //等待你回合，轨迹静止
-                mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSTION, 1);
+                mainCamera.DOMove(GlobalVariable.WAIT_PLAYER_CAMERA_POSITION, 1);
                 mainCamera.DORotate(GlobalVariable.WAIT_PLAYER_CAMERA_ROTATION, 1);
                 CreateBowl(false,bottleObject.GetComponent<VSPlayerBowlManage>());
                 player1Choose.enabled = false;
@@ -397,12 +397,12 @@ public class VSPlayerManage : MonoBehaviour {
 
             // Pin events fire after the new ball is spawned so the rack is cleared and reset for
             // the next shot.
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleClear);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleClear);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleReset);
 
 
             //显示成绩单
-            ShowAndHideSocre(true);
+            ShowAndHideScore(true);
 
 
             Invoke("HideScore", 2f);
@@ -410,14 +410,14 @@ public class VSPlayerManage : MonoBehaviour {
     }
 
     private void HideScore() {
-        ShowAndHideSocre(false);
+        ShowAndHideScore(false);
     }
     
-    public void ShowAndHideSocre(bool isShow) {
+    public void ShowAndHideScore(bool isShow) {
         scores.GetComponent<RectTransform>().DOAnchorPosX(isShow ? 260 : -120, 0.2f);
     }
     
-    private void TunrAmin(bool isYour) {
+    private void TurnAnim(bool isYour) {
         turnImage.sprite = isYour ? yourTurn : oppoTurn;
         turnImage.SetNativeSize();
         turnImage.transform.DOScale(1, 0.3f).SetEase(Ease.InOutCirc).SetDelay(.5f).OnComplete(() => turnImage.transform.DOScale(0, 0.3f).SetDelay(1f));
@@ -442,15 +442,15 @@ public class VSPlayerManage : MonoBehaviour {
 
                     // A strike in frames 0..3 closes the frame after one ball, so the turn passes
                     // straight to player 2 and the ball counter resets to 1.
-                    GlobalVariable.VSPlayeBattleIndex= 2;
+                    GlobalVariable.VSPlayerBattleIndex= 2;
 
                     //清除所有球瓶
                     ClearAllBottle();
                     //创建球瓶
                     CreateBottle();
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"strike");
-                    TunrAmin(false);
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
+                    TurnAnim(false);
                     SoundManage.Instance.ClapHand();
                 }
                 else {
@@ -459,7 +459,7 @@ public class VSPlayerManage : MonoBehaviour {
 
                     player1TempNumBowl = 2;
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"letSharp");
                 }
 
                 ResetCamera();
@@ -471,7 +471,7 @@ public class VSPlayerManage : MonoBehaviour {
                     print("Spare补中");
                     player1ScoreItems[player1Round].isSpare = true;
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"sharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"sharp");
                     SoundManage.Instance.ClapHand();
                 }
 
@@ -481,8 +481,8 @@ public class VSPlayerManage : MonoBehaviour {
                 player1Round++;
                 player1TempNumBowl = 1;
                 
-                GlobalVariable.VSPlayeBattleIndex = 2;
-                TunrAmin(false);
+                GlobalVariable.VSPlayerBattleIndex = 2;
+                TurnAnim(false);
 
                 ResetCamera();
                 //清除瓶子对象
@@ -499,7 +499,7 @@ public class VSPlayerManage : MonoBehaviour {
                     print("Strike全中");
                     player1ScoreItems[player1Round].isStrike = true;
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                     SoundManage.Instance.ClapHand();
                     
                     //清除所有球瓶
@@ -508,7 +508,7 @@ public class VSPlayerManage : MonoBehaviour {
                     CreateBottle();
                 }
                 else {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"letSharp");
                 }
 
                 player1ScoreItems[player1Round].SetScore(player1TempNumBowl - 1, score);
@@ -529,7 +529,7 @@ public class VSPlayerManage : MonoBehaviour {
                         player1ScoreItems[player1Round].ShowScore();
                         player1TempNumBowl = 3;
                         
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"sharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"sharp");
                         SoundManage.Instance.ClapHand();
 
                         // Fresh pins for the bonus ball after a spare.
@@ -539,8 +539,8 @@ public class VSPlayerManage : MonoBehaviour {
                     else {
                         player1ScoreItems[player1Round].SetScore(player1TempNumBowl - 1, score);
                         player1ScoreItems[player1Round].ShowScore();
-                        GlobalVariable.VSPlayeBattleIndex = 2;
-                        TunrAmin(false);
+                        GlobalVariable.VSPlayerBattleIndex = 2;
+                        TurnAnim(false);
 
                         player1Round++;
                         //清除瓶子对象
@@ -550,14 +550,14 @@ public class VSPlayerManage : MonoBehaviour {
                 }
                 else {
                     if (score == 10) {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"strike");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                         
                         //清除瓶子对象
                         ClearAllBottle();
                         CreateBottle();
                     }
                     else {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"letSharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"letSharp");
                     }
                     player1ScoreItems[4].SetScore(player1TempNumBowl - 1, score);
                     player1ScoreItems[4].ShowScore();
@@ -569,8 +569,8 @@ public class VSPlayerManage : MonoBehaviour {
                 player1ScoreItems[player1Round].SetScore(player1TempNumBowl - 1, score);
                 player1ScoreItems[player1Round].ShowScore();
                 
-                GlobalVariable.VSPlayeBattleIndex = 2;
-                TunrAmin(false);
+                GlobalVariable.VSPlayerBattleIndex = 2;
+                TurnAnim(false);
 
                 player1Round++;
                 //清除瓶子对象
@@ -618,15 +618,15 @@ public class VSPlayerManage : MonoBehaviour {
 
                     // Turn passes back to player 1 through the shared index read by ShowScore and
                     // FixedUpdate.
-                    GlobalVariable.VSPlayeBattleIndex = 1;
+                    GlobalVariable.VSPlayerBattleIndex = 1;
                     
-                    TunrAmin(true);
+                    TurnAnim(true);
 
                     //清除瓶子对象
                     ClearAllBottle();
                     CreateBottle();
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                     SoundManage.Instance.ClapHand();
                 }
                 else {
@@ -635,7 +635,7 @@ public class VSPlayerManage : MonoBehaviour {
 
                     player2TempNumBowl = 2;
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"letSharp");
                 }
 
                 ResetCamera();
@@ -647,7 +647,7 @@ public class VSPlayerManage : MonoBehaviour {
                     print("Spare补中");
                     player2ScoreItems[player2Round].isSpare = true;
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"sharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"sharp");
                     SoundManage.Instance.ClapHand();
                 }
 
@@ -657,9 +657,9 @@ public class VSPlayerManage : MonoBehaviour {
                 player2Round++;
                 player2TempNumBowl = 1;
 
-                GlobalVariable.VSPlayeBattleIndex = 1;
+                GlobalVariable.VSPlayerBattleIndex = 1;
                 
-                TunrAmin(true);
+                TurnAnim(true);
                 
 
                 ResetCamera();
@@ -677,7 +677,7 @@ public class VSPlayerManage : MonoBehaviour {
                     print("Strike全中");
                     player2ScoreItems[player2Round].isStrike = true;
                     
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                     SoundManage.Instance.ClapHand();
                     
                     //清除所有球瓶
@@ -686,7 +686,7 @@ public class VSPlayerManage : MonoBehaviour {
                     CreateBottle();
                 }
                 else {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"letSharp");
                 }
 
                 player2ScoreItems[player2Round].SetScore(player2TempNumBowl - 1, score);
@@ -708,7 +708,7 @@ public class VSPlayerManage : MonoBehaviour {
 
                         player2TempNumBowl = 3;
                         
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"sharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"sharp");
                         SoundManage.Instance.ClapHand();
 
                         ClearAllBottle();
@@ -717,8 +717,8 @@ public class VSPlayerManage : MonoBehaviour {
                     else {
                         player2ScoreItems[player2Round].SetScore(player2TempNumBowl - 1, score);
                         player2ScoreItems[player2Round].ShowScore();
-                        GlobalVariable.VSPlayeBattleIndex = 1;
-                        TunrAmin(true);
+                        GlobalVariable.VSPlayerBattleIndex = 1;
+                        TurnAnim(true);
 
                         player2Round++;
                         //清除瓶子对象
@@ -728,14 +728,14 @@ public class VSPlayerManage : MonoBehaviour {
                 }
                 else {
                     if (score == 10) {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"strike");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                         
                         //清除瓶子对象
                         ClearAllBottle();
                         CreateBottle();
                     }
                     else {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips,"letSharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"letSharp");
                     }
                     player2ScoreItems[4].SetScore(player2TempNumBowl - 1, score);
                     player2ScoreItems[4].ShowScore();
@@ -747,9 +747,9 @@ public class VSPlayerManage : MonoBehaviour {
                 player2ScoreItems[player2Round].SetScore(player2TempNumBowl - 1, score);
                 player2ScoreItems[player2Round].ShowScore();
 
-                GlobalVariable.VSPlayeBattleIndex = 1;
+                GlobalVariable.VSPlayerBattleIndex = 1;
                 
-                TunrAmin(true);
+                TurnAnim(true);
                 print("游戏结束");
                 player2Round++;
 
@@ -839,7 +839,7 @@ public class VSPlayerManage : MonoBehaviour {
                     gameOver.transform.Find("Socres").Find("ServerScore").Find("Winner").gameObject.SetActive(true);
                     gameOver.transform.Find("WinOrLose").GetComponent<Image>().sprite = yourWin;
 
-                    GlobalVariable.championshipsPlayerList[GlobalVariable.chamoionshipMyPlayerIndex]
+                    GlobalVariable.championshipsPlayerList[GlobalVariable.championshipMyPlayerIndex]
                         .playerChampionshipLevel += 1;
                     GlobalVariable.championshipsLevel += 1;
                 }
@@ -866,7 +866,7 @@ public class VSPlayerManage : MonoBehaviour {
                 gameOver.transform.Find("Socres").Find("ServerScore").Find("Winner").gameObject.SetActive(true);
                 gameOver.transform.Find("WinOrLose").GetComponent<Image>().sprite = yourWin;
 
-                GlobalVariable.championshipsPlayerList[GlobalVariable.chamoionshipMyPlayerIndex]
+                GlobalVariable.championshipsPlayerList[GlobalVariable.championshipMyPlayerIndex]
                     .playerChampionshipLevel += 1;
                 GlobalVariable.championshipsLevel += 1;
             }
@@ -878,11 +878,11 @@ public class VSPlayerManage : MonoBehaviour {
                 case 2:
                     // Players are paired by adjacent index (0-1, 2-3, ...); your opponent is the
                     // other half of your pair, e.g. index 5 gives 4.
-                    int myOpponentIndex = GlobalVariable.chamoionshipMyPlayerIndex % 2 == 0
-                        ? GlobalVariable.chamoionshipMyPlayerIndex + 1
-                        : GlobalVariable.chamoionshipMyPlayerIndex - 1;
+                    int myOpponentIndex = GlobalVariable.championshipMyPlayerIndex % 2 == 0
+                        ? GlobalVariable.championshipMyPlayerIndex + 1
+                        : GlobalVariable.championshipMyPlayerIndex - 1;
                     for (int i = 0; i < GlobalVariable.championshipsPlayerList.Count; i++) {
-                        if (i != GlobalVariable.chamoionshipMyPlayerIndex && i != myOpponentIndex && i % 2 == 0) {
+                        if (i != GlobalVariable.championshipMyPlayerIndex && i != myOpponentIndex && i % 2 == 0) {
                             // For every other pair one of the two members is advanced at random; i
                             // is even, so i + 0 or i + 1 stays in the pair.
                             GlobalVariable.championshipsPlayerList[i + UnityEngine.Random.Range(0, 2)]
@@ -900,7 +900,7 @@ public class VSPlayerManage : MonoBehaviour {
                         // Players are grouped by index / 4; candidates are players outside your
                         // group who are at level 2, and one of the first two is advanced at
                         // random.
-                        if (i / 4 != GlobalVariable.chamoionshipMyPlayerIndex / 4 &&
+                        if (i / 4 != GlobalVariable.championshipMyPlayerIndex / 4 &&
                             GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 2) {
                             nums.Add(i);
                         }
@@ -1057,7 +1057,7 @@ public class VSPlayerManage : MonoBehaviour {
         }
     }
 
-    private void CheckNetWork() {
+    private void CheckNetwork() {
         if (!HttpManage.GetNetworkStatus()) {
             timeOut.SetActive(true);
             Time.timeScale = 0;
@@ -1065,7 +1065,7 @@ public class VSPlayerManage : MonoBehaviour {
     }
 
     public void TimeOutReturn() {
-        // Time is frozen by CheckNetWork, so it must be restored before loading the lobby or the
+        // Time is frozen by CheckNetwork, so it must be restored before loading the lobby or the
         // loading screen would stay paused.
         if (Time.timeScale < 1) {
             Time.timeScale = 1;

@@ -26,7 +26,7 @@ public class ChampionshipsTests : EngineTest, IDisposable
         Join();
         Assert.Equal(10000, GlobalVariable.currentPlayer.playerCoins);
         List<Player> bracket = GlobalVariable.championshipsPlayerList;
-        int my = GlobalVariable.chamoionshipMyPlayerIndex;
+        int my = GlobalVariable.championshipMyPlayerIndex;
         Assert.Equal(8, bracket.Count);
         Assert.Same(GlobalVariable.currentPlayer, bracket[my]);
         Assert.Contains("Stage: Round 1", Commands.Show("Stage"));
@@ -105,7 +105,7 @@ public class ChampionshipsTests : EngineTest, IDisposable
         Until(() =>
         {
             if (HostLoop.SceneIndex == 0) return true;
-            if (GlobalVariable.VSPlayeBattleIndex == 1)
+            if (GlobalVariable.VSPlayerBattleIndex == 1)
             {
                 if (win) VSPlayerManage.Instance.player1TempScore = 10;
                 foreach (Action input in Commands.Swipe(new Vector3(540, 600), new Vector3(540, 1400)))

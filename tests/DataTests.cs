@@ -47,10 +47,10 @@ public class EventsTests
         once = data => events.DetachEvent(EventsKey.RefreshLogin, once);
         events.AttachEvent(EventsKey.RefreshLogin, once);
         events.AttachEvent(EventsKey.RefreshLogin, handler);
-        events.TriigerEvent(EventsKey.RefreshLogin, "day");
+        events.TriggerEvent(EventsKey.RefreshLogin, "day");
         Assert.Equal("day", got);
         events.DetachEvent(EventsKey.RefreshLogin, handler);
-        events.TriigerEvent(EventsKey.RefreshLogin, "again");
+        events.TriggerEvent(EventsKey.RefreshLogin, "again");
         Assert.Equal(1, calls);
     }
 }

@@ -30,7 +30,7 @@ public abstract class EngineTest : IDisposable
     /// <summary>The host's lobby, after the splash's PlayGame, with a network.</summary>
     protected static void StartLobby()
     {
-        GlobalVariable.isSpalsh = true;
+        GlobalVariable.isSplash = true;
         GlobalVariable.championshipsLevel = 1;
         GlobalVariable.vsBattle = null;
         GlobalVariable.personalIsCompleted = false;

@@ -137,7 +137,7 @@ public class LanTests : EngineTest, IDisposable
         using (guest)
         {
             Hello(guest, 2);
-            Assert.Equal(2, GlobalVariable.lanPlayerCurrnetIndex);
+            Assert.Equal(2, GlobalVariable.lanPlayerCurrentIndex);
         }
         Assert.True(SocketThread().Join(5000));
         LocalNetManager.instance.CloseServer();
@@ -182,7 +182,7 @@ public class LanTests : EngineTest, IDisposable
         GameMgr.instance.ProcessSyncMsg(Msg(OperateType.CurrentPlayer, "2") + Msg(OperateType.BATTLERESULT, "7", "1")
             + Msg(OperateType.BATTLERESULT, "4", "2"));
 
-        Assert.Equal(2, GlobalVariable.lanPlayerCurrnetIndex);
+        Assert.Equal(2, GlobalVariable.lanPlayerCurrentIndex);
         Assert.Equal(7, lan.serverTempSocre);
         Assert.Equal(4, lan.clientTempScore);
         Assert.True(lan.isShowClientScore);
@@ -194,11 +194,11 @@ public class LanTests : EngineTest, IDisposable
         GameMgr.instance.PlayType = PlayType.Host;
         GameMgr.instance.ProcessSyncMsg(Msg(OperateType.SWITCHPALYTYPE, "2"));
         Assert.Equal(PlayType.Guest, GameMgr.instance.PlayType);
-        Assert.Equal(2, GlobalVariable.lanPlayerCurrnetIndex);
+        Assert.Equal(2, GlobalVariable.lanPlayerCurrentIndex);
 
         GameMgr.instance.ProcessSyncMsg(Msg(OperateType.SWITCHPALYTYPE, "1"));
         Assert.Equal(PlayType.Host, GameMgr.instance.PlayType);
-        Assert.Equal(1, GlobalVariable.lanPlayerCurrnetIndex);
+        Assert.Equal(1, GlobalVariable.lanPlayerCurrentIndex);
     }
 
     [Fact]
@@ -278,7 +278,7 @@ public class LanTests : EngineTest, IDisposable
     {
         LocalNetManager.instance.ConnectToHost(new RoomInfo("Room", "127.0.0.1"));
         TcpClient peer = listener.AcceptTcpClient();
-        GlobalVariable.lanPlayerCurrnetIndex = 0;
+        GlobalVariable.lanPlayerCurrentIndex = 0;
         Hello(peer, 1);
         return peer;
     }
@@ -289,7 +289,7 @@ public class LanTests : EngineTest, IDisposable
         byte[] hello = Encoding.UTF8.GetBytes(Msg(OperateType.CurrentPlayer, index.ToString()));
         peer.GetStream().Write(hello, 0, hello.Length);
         Stopwatch clock = Stopwatch.StartNew();
-        while (GlobalVariable.lanPlayerCurrnetIndex != index && clock.Elapsed.TotalSeconds < 5) Thread.Sleep(10);
+        while (GlobalVariable.lanPlayerCurrentIndex != index && clock.Elapsed.TotalSeconds < 5) Thread.Sleep(10);
     }
 
     /// <summary>The messages the peer reads up to and with the first of id.</summary>

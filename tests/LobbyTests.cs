@@ -79,17 +79,17 @@ public class LobbyTests : EngineTest
     {
         StartLobby();
         EventsManage events = EventsManage.GetInstance();
-        events.TriigerEvent(EventsKey.GameMoneyTips, "CA|300");
-        events.TriigerEvent(EventsKey.GameMoneyTips, "CD|100");
-        events.TriigerEvent(EventsKey.GameMoneyTips, "JA|50");
-        events.TriigerEvent(EventsKey.GameMoneyTips, "JD|20");
+        events.TriggerEvent(EventsKey.GameMoneyTips, "CA|300");
+        events.TriggerEvent(EventsKey.GameMoneyTips, "CD|100");
+        events.TriggerEvent(EventsKey.GameMoneyTips, "JA|50");
+        events.TriggerEvent(EventsKey.GameMoneyTips, "JD|20");
         Assert.Equal(200, player.playerCoins);
         Assert.Equal(30, player.playerJewel);
 
-        events.TriigerEvent(EventsKey.GameMoneyTips, "EA|35");
+        events.TriggerEvent(EventsKey.GameMoneyTips, "EA|35");
         Assert.Equal(2, player.playerLv);
         Assert.Equal(5, player.playerExp);
-        events.TriigerEvent(EventsKey.GameMoneyTips, "CAEA|10|150");
+        events.TriggerEvent(EventsKey.GameMoneyTips, "CAEA|10|150");
         Assert.Equal(210, player.playerCoins);
         Assert.Equal(3, player.playerLv);
         Assert.Equal(89, player.playerExp);

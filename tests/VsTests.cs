@@ -128,7 +128,7 @@ public class VsTests : EngineTest
         {
             Transform spawned = GlobalVariable.gamePool.Spawn(rack, new Vector3(0, 0, 8.1f), Quaternion.identity);
             Vector3[] placed = spawned.Cast<Transform>().Select(pin => pin.position).ToArray();
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleReset);
             Assert.Equal(placed, spawned.Cast<Transform>().Select(pin => pin.position).ToArray());
         }
     }
@@ -140,7 +140,7 @@ public class VsTests : EngineTest
         GlobalVariable.vsBattle = new Battle { player1 = GlobalVariable.currentPlayer, rewardCoins = 200 };
         GlobalVariable.vsBattle.player2 = new Player("Bot", null, null, 1, 0, 0, 1000, 0, 0, 0, 0, 1);
         GlobalVariable.VSPlayerIndex = 1;
-        GlobalVariable.VSPlayeBattleIndex = first;
+        GlobalVariable.VSPlayerBattleIndex = first;
         GlobalVariable.isChampionships = false;
         HostLoop.LoadScene(3);
     }
@@ -156,7 +156,7 @@ public class VsTests : EngineTest
         int balls = 0;
         Action<object> knock = data =>
         {
-            Knock(pins[GlobalVariable.VSPlayeBattleIndex - 1].Dequeue());
+            Knock(pins[GlobalVariable.VSPlayerBattleIndex - 1].Dequeue());
             balls++;
         };
         EventsManage.GetInstance().AttachEvent(EventsKey.BowlOutArea, knock);
@@ -166,7 +166,7 @@ public class VsTests : EngineTest
             while (balls < mine.Length + theirs.Length)
             {
                 int before = balls;
-                if (throwAtOnce && GlobalVariable.VSPlayeBattleIndex == 1) Throw();
+                if (throwAtOnce && GlobalVariable.VSPlayerBattleIndex == 1) Throw();
                 RunUntil(() => balls > before, 30);
                 HostLoop.Run(2.5f);
             }
@@ -205,7 +205,7 @@ public class VsTests : EngineTest
 
         // The same dialog shown again for a win: the loss's coins are gone.
         GlobalVariable.vsBattle.battleResult = 1;
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Result");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Result");
         Assert.Equal("", Shown("Result/CoinsLose"));
     }
 

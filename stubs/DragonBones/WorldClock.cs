@@ -1,4 +1,4 @@
-// Stand-in for the DragonBones runtime: the clock type named by the project's IAnimateble. Nothing
+// Stand-in for the DragonBones runtime: the clock type named by the project's IAnimatable. Nothing
 // here calls on it.
 namespace DragonBones
 {

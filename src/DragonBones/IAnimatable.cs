@@ -7,7 +7,7 @@ namespace DragonBones
     /// <see cref="DragonBones.WorldClock.Contains"/>
     /// <version>DragonBones 5.0</version>
     /// <language>en_US</language>
-    public interface IAnimateble
+    public interface IAnimatable
     {
         /// <summary>
         /// - Update the animation using this method typically in the ENTER_FRAME event or with the setInterval.
