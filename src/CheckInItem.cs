@@ -5,7 +5,7 @@ using System;
 public class CheckInItem : MonoBehaviour
 {
 
-    private Text rewardNum;
+    private Text rewardText;
     private GameObject block;
     private GameObject choose;
     private int index;
@@ -24,7 +24,7 @@ public class CheckInItem : MonoBehaviour
         // Object names must be "Day1", "Day2", ...; "Day3" gives index 2, and any other name makes
         // int.Parse throw.
         index = int.Parse(gameObject.name.Replace("Day", string.Empty)) - 1;
-        rewardNum = transform.Find("Desc").GetComponent<Text>();
+        rewardText = transform.Find("Desc").GetComponent<Text>();
         block = transform.Find("Blcok").gameObject;
         choose = transform.Find("Choose").gameObject;
     }
@@ -43,7 +43,7 @@ public class CheckInItem : MonoBehaviour
     {
         if(ProductConfig.logins[index].rewardType != UnlockType.CHECKIN)
         {
-            rewardNum.text = "+" + ProductConfig.logins[index].rewardNum;
+            rewardText.text = "+" + ProductConfig.logins[index].rewardNum;
         }
 
         RefreshStatus();

@@ -448,19 +448,19 @@ public class Competition : MonoBehaviour {
     {
         // Only this coin plays a sound, so each tick chimes once. Both coins fly to (0, -30) in
         // 0.2 s and are destroyed on arrival.
-        Transform obj = Object.Instantiate(coins, coins1).transform;
-        obj.localPosition = new Vector3(170, 150, 0);
-        obj.DOLocalMove(new Vector3(0, -30f, 0), 0.2f, false).OnComplete(() =>
+        Transform coin1 = Object.Instantiate(coins, coins1).transform;
+        coin1.localPosition = new Vector3(170, 150, 0);
+        coin1.DOLocalMove(new Vector3(0, -30f, 0), 0.2f, false).OnComplete(() =>
          {
              SoundManage.Instance.SmallCoins();
-             Destroy(obj.gameObject);
+             Destroy(coin1.gameObject);
          });
 
-        Transform obj2 = Object.Instantiate(coins, coins2).transform;
-        obj2.localPosition = new Vector3(170, -240, 0);
-        obj2.DOLocalMove(new Vector3(0, -30f, 0), 0.2f, false).OnComplete(() =>
+        Transform coin2 = Object.Instantiate(coins, coins2).transform;
+        coin2.localPosition = new Vector3(170, -240, 0);
+        coin2.DOLocalMove(new Vector3(0, -30f, 0), 0.2f, false).OnComplete(() =>
         {
-            Destroy(obj2.gameObject);
+            Destroy(coin2.gameObject);
         });
 
         animTimes++;

@@ -23,7 +23,7 @@ public class GameMgr : Singleton<GameMgr>
     public GameProcessState m_gameProcessState;
 
 
-    public float HeartBeatTimeout = 0.5f;
+    public float HeartBeatInterval = 0.5f;
     public UnScaleTimer heartTimer;
     private bool isGetHeartBeat = false;
     private int heartBeatTimes = 0;
@@ -61,7 +61,7 @@ public class GameMgr : Singleton<GameMgr>
         // Each tick checks whether a heartbeat arrived since the last one. With 0.5 s ticks, four
         // silent ticks in a row (counter goes past 3) set the timeout, so the link drops after
         // about 2 s without a reply.
-        heartTimer = new UnScaleTimer(HeartBeatTimeout, int.MaxValue, delegate
+        heartTimer = new UnScaleTimer(HeartBeatInterval, int.MaxValue, delegate
         {
             if (!isGetHeartBeat)
             {
@@ -125,13 +125,13 @@ public class GameMgr : Singleton<GameMgr>
     #endregion
 
     #region 发送小球方向
-    public void SendBallDirection(Vector3 pos)
+    public void SendBallDirection(Vector3 direction)
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.BALLDIRECTION;
-        operate.x = pos.x.ToString(CultureInfo.InvariantCulture);
-        operate.y = pos.y.ToString(CultureInfo.InvariantCulture);
-        operate.z = pos.z.ToString(CultureInfo.InvariantCulture);
+        operate.x = direction.x.ToString(CultureInfo.InvariantCulture);
+        operate.y = direction.y.ToString(CultureInfo.InvariantCulture);
+        operate.z = direction.z.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
 
@@ -139,13 +139,13 @@ public class GameMgr : Singleton<GameMgr>
     #endregion
 
     #region 发送小球力量
-    public void SendBallPower(Vector3 pos)
+    public void SendBallPower(Vector3 power)
     {
         Operate operate = new Operate();
         operate.id = (int)OperateType.BALLPOWER;
-        operate.x = pos.x.ToString(CultureInfo.InvariantCulture);
-        operate.y = pos.y.ToString(CultureInfo.InvariantCulture);
-        operate.z = pos.z.ToString(CultureInfo.InvariantCulture);
+        operate.x = power.x.ToString(CultureInfo.InvariantCulture);
+        operate.y = power.y.ToString(CultureInfo.InvariantCulture);
+        operate.z = power.z.ToString(CultureInfo.InvariantCulture);
         string jsonOperate = JsonMapper.ToJson(operate);
         Singleton<LocalNetManager>.instance.SendOperateData(jsonOperate);
 

@@ -18,7 +18,7 @@ public class LocalNetManager : Singleton<LocalNetManager>
 {
     public ClientType clientType;
 
-    Thread clientSocketThread; //TCP的通信线程
+    Thread socketThread; //TCP的通信线程
     TcpClient tcpClient; //TCP 客户端
     TcpListener tcpListener; //TCP 监听器
     NetworkStream stream;
@@ -63,11 +63,11 @@ public class LocalNetManager : Singleton<LocalNetManager>
         CloseRoomListener();
         CloseHostServer();
 
-        if (clientSocketThread == null || !clientSocketThread.IsAlive)
+        if (socketThread == null || !socketThread.IsAlive)
         {
-            clientSocketThread = new Thread(StartHostServer);
-            clientSocketThread.IsBackground = true;
-            clientSocketThread.Start();
+            socketThread = new Thread(StartHostServer);
+            socketThread.IsBackground = true;
+            socketThread.Start();
         }
     }
 
@@ -80,9 +80,9 @@ public class LocalNetManager : Singleton<LocalNetManager>
         CloseHostServer();
         CloseRoomListener();
 
-        if (clientSocketThread == null || !clientSocketThread.IsAlive)
+        if (socketThread == null || !socketThread.IsAlive)
         {
-            clientSocketThread = new Thread(() =>
+            socketThread = new Thread(() =>
             {
                 tcpClient = new TcpClient(room.Ip, port);
                 while (true)
@@ -103,8 +103,8 @@ public class LocalNetManager : Singleton<LocalNetManager>
                 }
 
             });
-            clientSocketThread.IsBackground = true;
-            clientSocketThread.Start();
+            socketThread.IsBackground = true;
+            socketThread.Start();
         }
     }
 
@@ -144,9 +144,9 @@ public class LocalNetManager : Singleton<LocalNetManager>
     /// </summary>
     public void CloseHostServer()
     {
-        if (clientSocketThread != null)
+        if (socketThread != null)
         {
-            clientSocketThread.Abort();
+            socketThread.Abort();
         }
         if (tcpClient != null)
         {
@@ -160,9 +160,9 @@ public class LocalNetManager : Singleton<LocalNetManager>
         {
             stream.Close();
         }
-        if (clientSocketThread != null)
+        if (socketThread != null)
         {
-            clientSocketThread.Join();
+            socketThread.Join();
         }
     }
 

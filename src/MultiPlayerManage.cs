@@ -50,7 +50,7 @@ public class MultiPlayerManage : MonoBehaviour
 	private GameObject  gameScene;
 	private Transform mainCamera;
 	private Transform bottleObject;
-	private Rigidbody   ballObject;
+	private Rigidbody   ballRigidbody;
 	private int 		battleIndex;
 	public Vector3 		ballPostion;
 	public bool 		isShoot = false;
@@ -132,8 +132,8 @@ public class MultiPlayerManage : MonoBehaviour
         // Ball is driven kinematically while isShoot is set; the first shot frame turns physics on
         // so the ball can hit pins, and the roll sound plays once per shot.
         if (isShoot) {
-            if (ballObject.isKinematic) {
-                ballObject.isKinematic = false;
+            if (ballRigidbody.isKinematic) {
+                ballRigidbody.isKinematic = false;
                 SoundManage.Instance.RollBall();
             }
             // Speed grows by 0.5 per second from 4.5, and from z 6.5 on it is pinned at 10. When
@@ -145,12 +145,12 @@ public class MultiPlayerManage : MonoBehaviour
             Quaternion deltaRotation = Quaternion.Euler (eulerAngleVelocity * Time.deltaTime * speed * 2.8f);
             // acex steers sideways per unit of forward travel. With acex 0.2 the ball drifts 0.2
             // on x for each 1 on z.
-            ballObject.MovePosition (ballObject.position + new Vector3(this.acex, 0, 1) * speed * Time.deltaTime);
-            ballObject.MoveRotation (ballObject.rotation * deltaRotation);
+            ballRigidbody.MovePosition (ballRigidbody.position + new Vector3(this.acex, 0, 1) * speed * Time.deltaTime);
+            ballRigidbody.MoveRotation (ballRigidbody.rotation * deltaRotation);
             // Past z 7 the physics step drops from 0.02 to 0.005 s, four times as many steps, so
             // the fast ball and pin contacts resolve finely. The camera also snaps to the fixed
             // battle view here.
-            if(ballObject.position.z >= 7)
+            if(ballRigidbody.position.z >= 7)
             {
                 Time.fixedDeltaTime = 0.005f;
                 mainCamera.position = GlobalVariable.cameraBattlePosition;
@@ -159,15 +159,15 @@ public class MultiPlayerManage : MonoBehaviour
             {
                 // Both Lerp ends are the same point, so this just keeps the camera 1.3 behind the
                 // ball on z, with x and y unchanged.
-                mainCamera.position = Vector3.Lerp(new Vector3(mainCamera.position.x, mainCamera.position.y, ballObject.position.z - 1.3f), new Vector3(mainCamera.position.x, mainCamera.position.y, ballObject.position.z - 1.3f), Time.deltaTime * 60);
+                mainCamera.position = Vector3.Lerp(new Vector3(mainCamera.position.x, mainCamera.position.y, ballRigidbody.position.z - 1.3f), new Vector3(mainCamera.position.x, mainCamera.position.y, ballRigidbody.position.z - 1.3f), Time.deltaTime * 60);
             }
-            if(ballObject.position.z >= 6.5f)
+            if(ballRigidbody.position.z >= 6.5f)
             {
                 speed = 10;
             }
 			// At z 9.6 driving stops. From then on the ball moves only under physics, and the else
 			// branch puts the normal step back.
-			if(ballObject.position.z >= 9.6f)
+			if(ballRigidbody.position.z >= 9.6f)
             {
 				isShoot = false;
             }
@@ -332,8 +332,8 @@ public class MultiPlayerManage : MonoBehaviour
 
     void CreateBowl(bool isController)
     {
-        ballObject = GlobalVariable.gamePool.Spawn("BowlLan", new Vector3(0,0.2f,-9.2f), Quaternion.identity).GetComponent<Rigidbody>();
-		ballObject.GetComponent<MultiPlayerBallController>().InitBowl(isController);
+        ballRigidbody = GlobalVariable.gamePool.Spawn("BowlLan", new Vector3(0,0.2f,-9.2f), Quaternion.identity).GetComponent<Rigidbody>();
+		ballRigidbody.GetComponent<MultiPlayerBallController>().InitBowl(isController);
     }
 
     //游戏开始

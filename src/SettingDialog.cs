@@ -46,10 +46,10 @@ public class SettingDialog : MonoBehaviour {
     public void Close()
     {
         SoundManage.Instance.BtnBack();
-        string name = playerName.text.Trim();
-        if (name.Length > 0 && name != GlobalVariable.currentPlayer.playerName)
+        string newName = playerName.text.Trim();
+        if (newName.Length > 0 && newName != GlobalVariable.currentPlayer.playerName)
         {
-            GlobalVariable.currentPlayer.playerName = name;
+            GlobalVariable.currentPlayer.playerName = newName;
             GameDataManger.SetPlayerInfo();
             GlobalVariable.personalIsCompleted = true;
             EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Player");

@@ -31,9 +31,9 @@ public class Utils : MonoBehaviour {
         System.Random rd = new System.Random(System.DateTime.Now.Millisecond);
         while (cacheList.Count > 0) {
             int index = rd.Next(0, cacheList.Count);
-            T rdIndex = cacheList[index];
-            cacheList.Remove(rdIndex);
-            list.Add(rdIndex);
+            T item = cacheList[index];
+            cacheList.Remove(item);
+            list.Add(item);
         }
         return list;
     }

@@ -263,15 +263,15 @@ public class VSPlayerBallController : MonoBehaviour {
 				GameHelp.instance.PlayPhoneArmature ();
 				EventsManage.GetInstance ().TriggerEvent (EventsKey.ShopAnim, "0");
 				ballShadow.GetComponent<MeshRenderer>().enabled = true;
-				float scaleX = Camera.main.ScreenToWorldPoint(Input.mousePosition + (Input.mousePosition - startVector)
+				float aimX = Camera.main.ScreenToWorldPoint(Input.mousePosition + (Input.mousePosition - startVector)
 					+ new Vector3(0, 0, 1.4f)).x;
-				ballVelocity = scaleX;
+				ballVelocity = aimX;
 				VSPlayerManage.Instance.ShowAndHideScore (false);
 				// Snapped to three values rather than clamped: anything between -0.3 and 0.3
 				// becomes 0.
-				if (scaleX > 0.3f) {
+				if (aimX > 0.3f) {
 					ballVelocity = 0.3f;
-				} else 	if (scaleX < -0.3f) {
+				} else 	if (aimX < -0.3f) {
 					ballVelocity = -0.3f;
 				} else {
 					ballVelocity = 0;
@@ -304,8 +304,8 @@ public class VSPlayerBallController : MonoBehaviour {
 	private void OnCollisionEnter(Collision col) {
 		// Only the first pin contact of a throw plays a sound; InitBowl re-arms it.
 		if(col.gameObject.tag == "Bowl" && !isPlaySound){//碰撞球瓶 并且没有播放声音播放
-			int num = col.gameObject.GetComponent<VSPlayerBowl>().index;
-			if(num <= 5){
+			int pinIndex = col.gameObject.GetComponent<VSPlayerBowl>().index;
+			if(pinIndex <= 5){
 				SoundManage.Instance.BowlHit(true);
 			} else {
 				SoundManage.Instance.BowlHit(false);

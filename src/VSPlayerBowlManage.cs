@@ -70,35 +70,35 @@ public class VSPlayerBowlManage : MonoBehaviour
     }
 
     /// <summary>
-    /// 获取还未撞倒的保龄球的最小索引
+    /// 获取还未撞倒的保龄球的最大索引
     /// </summary>
     /// <returns></returns>
     public int GetUnDownBottle()
     {
-        int min = 0;
+        int maxIndex = 0;
         // Scans from index 9 down and assumes at least ten pins; when all have fallen it returns
         // 0, the same as when only pin 0 stands.
         for (int i = 9; i > -1; i--)
         {
             if (!bottles[i].GetComponent<VSPlayerBowl>().isScore)
             {
-                min = i;
+                maxIndex = i;
                 break;
             }
         }
-        return min;
+        return maxIndex;
     }
 
     public int GetUnDownBottleNumber()
     {
-        int value = 0;
+        int count = 0;
         for (int i = 0; i < bottles.Length; i++)
         {
             if (!bottles[i].GetComponent<VSPlayerBowl>().isScore)
             {
-                value++;
+                count++;
             }
         }
-        return value;
+        return count;
     }
 }

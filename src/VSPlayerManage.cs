@@ -930,25 +930,25 @@ public class VSPlayerManage : MonoBehaviour {
         }
 
         //根据场景设置颜色值
-        Color32 startTopColor = new Color32((byte) (128), (byte) (128), (byte) (128), (byte) (255));
-        Color32 endTopColor = new Color32((byte) (255), (byte) (255), (byte) (255), (byte) (255));
+        Color32 topColor = new Color32((byte) (128), (byte) (128), (byte) (128), (byte) (255));
+        Color32 bottomColor = new Color32((byte) (255), (byte) (255), (byte) (255), (byte) (255));
         switch (GlobalVariable.lanSceneIndex) {
             case 0:
-                startTopColor = new Color32((byte) (255), (byte) (128), (byte) (128), (byte) (255));
-                endTopColor = new Color32((byte) (255), (byte) (0), (byte) (0), (byte) (255));
+                topColor = new Color32((byte) (255), (byte) (128), (byte) (128), (byte) (255));
+                bottomColor = new Color32((byte) (255), (byte) (0), (byte) (0), (byte) (255));
                 break;
             case 1:
-                startTopColor = new Color32((byte) (128), (byte) (128), (byte) (255), (byte) (255));
-                endTopColor = new Color32((byte) (0), (byte) (0), (byte) (255), (byte) (255));
+                topColor = new Color32((byte) (128), (byte) (128), (byte) (255), (byte) (255));
+                bottomColor = new Color32((byte) (0), (byte) (0), (byte) (255), (byte) (255));
                 break;
             case 2:
-                startTopColor = new Color32((byte) (255), (byte) (158), (byte) (255), (byte) (255));
-                endTopColor = new Color32((byte) (180), (byte) (0), (byte) (255), (byte) (255));
+                topColor = new Color32((byte) (255), (byte) (158), (byte) (255), (byte) (255));
+                bottomColor = new Color32((byte) (180), (byte) (0), (byte) (255), (byte) (255));
                 break;
         }
 
-        gameOver.transform.Find("TitleBg").GetComponent<Gradient>().topColor = startTopColor;
-        gameOver.transform.Find("TitleBg").GetComponent<Gradient>().bottomColor = endTopColor;
+        gameOver.transform.Find("TitleBg").GetComponent<Gradient>().topColor = topColor;
+        gameOver.transform.Find("TitleBg").GetComponent<Gradient>().bottomColor = bottomColor;
 
         gameOver.transform.Find("TitleBg").Find("Title").GetComponent<Text>().text =
             ProductConfig.scenes[GlobalVariable.lanSceneIndex].sceneName;
@@ -1000,11 +1000,11 @@ public class VSPlayerManage : MonoBehaviour {
     private void CoinsAnim() {
         // Called every 0.1 s; each call flies one coin to the counter and the invoke stops after
         // 10 coins.
-        Transform _temp = Instantiate(coins, coinsPlane).transform;
-        _temp.localPosition = Vector3.zero;
-        _temp.DOLocalMove(new Vector3(115, 390, 0f), 0.2f).SetUpdate(true).OnComplete(() => {
+        Transform coin = Instantiate(coins, coinsPlane).transform;
+        coin.localPosition = Vector3.zero;
+        coin.DOLocalMove(new Vector3(115, 390, 0f), 0.2f).SetUpdate(true).OnComplete(() => {
             SoundManage.Instance.SmallCoins();
-            Destroy(_temp.gameObject);
+            Destroy(coin.gameObject);
         });
         animTimes++;
         if (animTimes >= 10) {

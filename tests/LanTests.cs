@@ -157,7 +157,7 @@ public class LanTests : EngineTest, IDisposable
 
     static Thread SocketThread()
     {
-        return (Thread)typeof(LocalNetManager).GetField("clientSocketThread", BindingFlags.NonPublic | BindingFlags.Instance)
+        return (Thread)typeof(LocalNetManager).GetField("socketThread", BindingFlags.NonPublic | BindingFlags.Instance)
             .GetValue(LocalNetManager.instance);
     }
 
