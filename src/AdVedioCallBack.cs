@@ -29,8 +29,7 @@ public class AdVedioCallBack : MonoBehaviour
         Debug.Log("+++AdVedioCallBack handleResult: " + result);
         if (!string.IsNullOrEmpty(result))
         {
-            int flag = int.Parse(result);
-            if (flag == 1)
+            if (int.Parse(result) == 1)
             {
                 Debug.Log("+++AdVedioCallBack");
                 if (callback != null)

@@ -93,8 +93,7 @@ public class Adunion4Unity
     public void ShowBanner(string position)
     {
         // A nonzero NoAds flag, set after the ad-removal purchase, skips the banner.
-        int flag = GameData.GetInt("NoAds", 0);
-        if (flag != 0) return;
+        if (GameData.GetInt("NoAds", 0) != 0) return;
         Debug.Log("+++ ShowBanner: " + position);
     }
 
@@ -114,8 +113,7 @@ public class Adunion4Unity
     {
         // Full-screen ads stop once NoAds is set; video ads below are not gated, so rewarded
         // videos stay available.
-        int flag = GameData.GetInt("NoAds", 0);
-        if (flag != 0) return;
+        if (GameData.GetInt("NoAds", 0) != 0) return;
         Debug.Log("+++ ShowFullScreenAd: " + type);
         mAndroidAdClass.CallStatic("showFullAd", mActivity, type);
     }

@@ -93,7 +93,7 @@ public class MultiPlayerManage : MonoBehaviour
         SoundManage.Instance.PlayGameBGM();
         GameMgr.instance.StartSendHeartBeat();
         GlobalVariable.isGameOver = false;
-		gameScene =  (GameObject)Instantiate(scenes[GlobalVariable.lanSceneIndex]);
+		gameScene =  Instantiate(scenes[GlobalVariable.lanSceneIndex]);
         GlobalVariable.lanPlayerCurrentIndex = 1;
         GameMgr.instance.SendCurrentPlayer();
 		mainCamera = Camera.main.transform;

@@ -86,8 +86,7 @@ IEnumerator DownLoadIcon()
     private void PlayerInfoRefresh(object data)
     {
         // The flag picks which field to refresh; "ShopExchange" and unknown flags change nothing.
-        string flag = data.ToString();
-        switch (flag)
+        switch (data.ToString())
         {
             case "Jewel":
                 // Scrambles characters for 0.3 s before settling on the new total.

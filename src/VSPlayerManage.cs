@@ -521,7 +521,7 @@ public class VSPlayerManage : MonoBehaviour {
                 //判断第一球是否Strike
                 if (!player1ScoreItems[player1Round].isStrike) {
                     //Spare
-                    if (((int) player1ScoreItems[player1Round].scores[0].Value + score) == 10) {
+                    if ((player1ScoreItems[player1Round].scores[0].Value + score) == 10) {
                         print("Spare补中");
                         player1ScoreItems[player1Round].isSpare = true;
                         
@@ -699,7 +699,7 @@ public class VSPlayerManage : MonoBehaviour {
                 //判断第一球是否Strike
                 if (!player2ScoreItems[player2Round].isStrike) {
                     //Spare
-                    if (((int) player2ScoreItems[player2Round].scores[0].Value + score) == 10) {
+                    if ((player2ScoreItems[player2Round].scores[0].Value + score) == 10) {
                         print("Spare补中");
                         player2ScoreItems[player2Round].isSpare = true;
 
@@ -930,20 +930,20 @@ public class VSPlayerManage : MonoBehaviour {
         }
 
         //根据场景设置颜色值
-        Color32 topColor = new Color32((byte) (128), (byte) (128), (byte) (128), (byte) (255));
-        Color32 bottomColor = new Color32((byte) (255), (byte) (255), (byte) (255), (byte) (255));
+        Color32 topColor = new Color32(128, 128, 128, 255);
+        Color32 bottomColor = new Color32(255, 255, 255, 255);
         switch (GlobalVariable.lanSceneIndex) {
             case 0:
-                topColor = new Color32((byte) (255), (byte) (128), (byte) (128), (byte) (255));
-                bottomColor = new Color32((byte) (255), (byte) (0), (byte) (0), (byte) (255));
+                topColor = new Color32(255, 128, 128, 255);
+                bottomColor = new Color32(255, 0, 0, 255);
                 break;
             case 1:
-                topColor = new Color32((byte) (128), (byte) (128), (byte) (255), (byte) (255));
-                bottomColor = new Color32((byte) (0), (byte) (0), (byte) (255), (byte) (255));
+                topColor = new Color32(128, 128, 255, 255);
+                bottomColor = new Color32(0, 0, 255, 255);
                 break;
             case 2:
-                topColor = new Color32((byte) (255), (byte) (158), (byte) (255), (byte) (255));
-                bottomColor = new Color32((byte) (180), (byte) (0), (byte) (255), (byte) (255));
+                topColor = new Color32(255, 158, 255, 255);
+                bottomColor = new Color32(180, 0, 255, 255);
                 break;
         }
 
