@@ -79,7 +79,7 @@ public class BallController : MonoBehaviour {
 		}
 		if (Input.GetMouseButton(0)) {
 			//向上滑动超过100像素投出
-			if (Input.mousePosition.y - startVector.y > 100 * GlobalVariable.scaleX) {
+			if (Input.mousePosition.y - startVector.y > GlobalVariable.minDragDistance * GlobalVariable.scaleX) {
 				pushed = true;
 				ballRigidbody.isKinematic = false;
 				SoundManage.Instance.RollBall ();

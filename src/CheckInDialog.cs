@@ -73,7 +73,7 @@ public class CheckInDialog : MonoBehaviour {
                 if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.CHECKIN)
                 {
                     EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Get Illusion Pin");
-                    GameDataManger.SetPinStatus(2, new PinModel(1));
+                    GameDataManger.SetPinStatus(2, new PinModel(PinStatus.UNLOCK));
                 }
             }
         }

@@ -45,7 +45,7 @@ public class DataInit : MonoBehaviour {
 
             //球，球道，Pin等初始化
             GameDataManger.SetBallStatus(0, new BallModel(1));
-            GameDataManger.SetPinStatus(0, new PinModel(1));
+            GameDataManger.SetPinStatus(0, new PinModel(PinStatus.UNLOCK));
             GameDataManger.SetLaneStatus(0, new LaneModel(1));
 
             //设置音效

@@ -70,7 +70,7 @@ public class GameDataManger : MonoBehaviour {
     /// <returns></returns>
     public static PinModel GetPinStatus(int index)
     {     
-        return GameData.Get<PinModel>(GameKey.PIN.ToString() + index, new PinModel(0));
+        return GameData.Get<PinModel>(GameKey.PIN.ToString() + index, new PinModel(PinStatus.LOCK));
     }
 
     /// <summary>

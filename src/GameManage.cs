@@ -122,7 +122,7 @@ public class GameManage : MonoBehaviour
         item.SetScore(tempNumBowl - 1, score);
         if (tempNumBowl == 1)
         {
-            if (score == 10)
+            if (score == GlobalVariable.Round_Max_Score)
             {
                 item.isStrike = true;
                 Tips("strike");
@@ -142,7 +142,7 @@ public class GameManage : MonoBehaviour
                 tempNumBowl = 2;
             }
         }
-        else if (tempNumBowl == 2 && round == 4 && (item.isStrike || item.scores[0].Value + score == 10))
+        else if (tempNumBowl == 2 && round == 4 && (item.isStrike || item.scores[0].Value + score == GlobalVariable.Round_Max_Score))
         {
             //最后一局全中或补中，再投第三球
             if (!item.isStrike)
@@ -151,7 +151,7 @@ public class GameManage : MonoBehaviour
                 Tips("sharp");
                 ResetAllBottle();
             }
-            else if (score == 10)
+            else if (score == GlobalVariable.Round_Max_Score)
             {
                 Tips("strike");
                 ResetAllBottle();
@@ -164,7 +164,7 @@ public class GameManage : MonoBehaviour
         }
         else
         {
-            if (tempNumBowl == 2 && item.scores[0].Value + score == 10)
+            if (tempNumBowl == 2 && item.scores[0].Value + score == GlobalVariable.Round_Max_Score)
             {
                 item.isSpare = true;
                 Tips("sharp");

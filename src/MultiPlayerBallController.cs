@@ -80,7 +80,7 @@ public class MultiPlayerBallController : MonoBehaviour
 		}
 		if (Input.GetMouseButton(0)) {
 			//向上滑动超过100像素投出
-			if (Input.mousePosition.y - startVector.y > 100 * GlobalVariable.scaleX) {
+			if (Input.mousePosition.y - startVector.y > GlobalVariable.minDragDistance * GlobalVariable.scaleX) {
 				GameHelp.instance.StopHelpArmature ();
 				GameHelp.instance.PlayPhoneArmature ();
 				acex = SideSpeed ();

@@ -167,7 +167,7 @@ public class MultiPlayerManage : MonoBehaviour
             }
 			// At z 9.6 driving stops. From then on the ball moves only under physics, and the else
 			// branch puts the normal step back.
-			if(ballRigidbody.position.z >= 9.6f)
+			if(ballRigidbody.position.z >= GlobalVariable.bowlOutAreaDistance)
             {
 				isShoot = false;
             }
@@ -194,12 +194,12 @@ public class MultiPlayerManage : MonoBehaviour
                 JsonData jsonData = JsonMapper.ToObject(bottleDownArray);
                 jsonData.SetJsonType(JsonType.Array);
                 List<int> shakeBottleIndexs = new List<int>();
-                for (int i = 0; i < 10; i++) {
+                for (int i = 0; i < GlobalVariable.TEN; i++) {
                     shakeBottleIndexs.Add(i);
                 }
                 // Example: "[2,5]" downs pins 2 and 5 and resets the other eight. A pin already
                 // marked isScore is not downed a second time.
-                if (jsonData.Count < 10) {
+                if (jsonData.Count < GlobalVariable.TEN) {
                     
                     for (int i = 0; i < jsonData.Count; i++) {
                         if (!bottleObject.GetComponent<MultiPlayerBottleManage>().bottles[int.Parse(jsonData[i].ToString())].GetComponent<MultiPlayerBowl>().isScore){
@@ -550,7 +550,7 @@ public class MultiPlayerManage : MonoBehaviour
 		bottleObject.parent = gameScene.transform;
 
 		bottleObject.localPosition = new Vector3 (0, 0, -8.1f);
-		bottleObject.localRotation = Quaternion.Euler (0, 0, 0);
+		bottleObject.localRotation = Quaternion.identity;
     }
     /// <summary>
     /// DestroyImmediate removes the pooled pin set outright instead of handing it back to the pool,

@@ -133,7 +133,7 @@ public class PinItem : MonoBehaviour
         pinDesc.text = ProductConfig.pins[index].coinsBuff == 0f ? string.Empty : pinDesc.text.Replace("&", (ProductConfig.pins[index].coinsBuff * 100f).ToString());
         get.SetActive(GameDataManger.GetPinStatus(index).status == PinStatus.LOCK ? true : false);
         //解锁了状态
-        if (GameDataManger.GetPinStatus(index).status != 0)
+        if (GameDataManger.GetPinStatus(index).status != PinStatus.LOCK)
         {
             //选中中
             if (GlobalVariable.currentPlayer.playerPinIndex == index)
@@ -159,7 +159,7 @@ public class PinItem : MonoBehaviour
             }
             else
             {
-                icon.sprite = ProductConfig.pins[index].unlockType == 0 ? coins : gems;
+                icon.sprite = ProductConfig.pins[index].unlockType == UnlockType.COINS ? coins : gems;
                 icon.SetNativeSize();
                 pinPrice.text = ProductConfig.pins[index].unlockPrice.ToString();
             }
@@ -168,7 +168,7 @@ public class PinItem : MonoBehaviour
 
     void InitPinStatus()
     {
-        if (GameDataManger.GetPinStatus(index).status != 0)
+        if (GameDataManger.GetPinStatus(index).status != PinStatus.LOCK)
         {
             //选中中
             if (GlobalVariable.currentPlayer.playerPinIndex == index)

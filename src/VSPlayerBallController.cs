@@ -187,7 +187,7 @@ public class VSPlayerBallController : MonoBehaviour {
 					}
 					// Only flags the exit; the next fixed step despawns the ball and shadow and
 					// raises BowlOutArea once.
-					if (ballTrans.position.z >= 9.6f) {//保龄球离开倒计区
+					if (ballTrans.position.z >= GlobalVariable.bowlOutAreaDistance) {//保龄球离开倒计区
 						isOutArea = true;
 					}
 				}
@@ -236,7 +236,7 @@ public class VSPlayerBallController : MonoBehaviour {
 					speed = 10;
 				}
 			}
-			if (ballTrans.position.z >= 9.6f) {
+			if (ballTrans.position.z >= GlobalVariable.bowlOutAreaDistance) {
 				isOutArea = true;
 			}
 		} else {
@@ -255,7 +255,7 @@ public class VSPlayerBallController : MonoBehaviour {
 		if (Input.GetMouseButton(0)) {//按住判断并扔出保龄球
 			// A swipe upward of more than 100 × scaleX pixels from the press point throws the
 			// ball.
-			if(Input.mousePosition.y - startVector.y> 100 * GlobalVariable.scaleX){
+			if(Input.mousePosition.y - startVector.y> GlobalVariable.minDragDistance * GlobalVariable.scaleX){
 				pushed = true;
 				ballRigidbody.isKinematic = false;
 				SoundManage.Instance.RollBall ();

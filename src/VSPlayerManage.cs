@@ -430,7 +430,7 @@ public class VSPlayerManage : MonoBehaviour {
             //一投
             if (player1TempNumBowl == 1) {
                 //Strike
-                if (score == 10) {
+                if (score == GlobalVariable.Round_Max_Score) {
                     print("Strike全中");
                     player1ScoreItems[player1Round].isStrike = true;
 
@@ -467,7 +467,7 @@ public class VSPlayerManage : MonoBehaviour {
             //二投
             else if (player1TempNumBowl == 2) {
                 //Spare
-                if ((score + player1ScoreItems[player1Round].scores[0].Value) == 10) {
+                if ((score + player1ScoreItems[player1Round].scores[0].Value) == GlobalVariable.Round_Max_Score) {
                     print("Spare补中");
                     player1ScoreItems[player1Round].isSpare = true;
                     
@@ -495,7 +495,7 @@ public class VSPlayerManage : MonoBehaviour {
             //一投
             if (player1TempNumBowl == 1) {
                 //Strike
-                if (score == 10) {
+                if (score == GlobalVariable.Round_Max_Score) {
                     print("Strike全中");
                     player1ScoreItems[player1Round].isStrike = true;
                     
@@ -521,7 +521,7 @@ public class VSPlayerManage : MonoBehaviour {
                 //判断第一球是否Strike
                 if (!player1ScoreItems[player1Round].isStrike) {
                     //Spare
-                    if ((player1ScoreItems[player1Round].scores[0].Value + score) == 10) {
+                    if ((player1ScoreItems[player1Round].scores[0].Value + score) == GlobalVariable.Round_Max_Score) {
                         print("Spare补中");
                         player1ScoreItems[player1Round].isSpare = true;
                         
@@ -549,7 +549,7 @@ public class VSPlayerManage : MonoBehaviour {
                     }
                 }
                 else {
-                    if (score == 10) {
+                    if (score == GlobalVariable.Round_Max_Score) {
                         EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                         
                         //清除瓶子对象
@@ -606,7 +606,7 @@ public class VSPlayerManage : MonoBehaviour {
             //一投
             if (player2TempNumBowl == 1) {
                 //Strike
-                if (score == 10) {
+                if (score == GlobalVariable.Round_Max_Score) {
                     print("Strike全中");
                     player2ScoreItems[player2Round].isStrike = true;
 
@@ -643,7 +643,7 @@ public class VSPlayerManage : MonoBehaviour {
             //二投
             else if (player2TempNumBowl == 2) {
                 //Spare
-                if ((score + player2ScoreItems[player2Round].scores[0].Value) == 10) {
+                if ((score + player2ScoreItems[player2Round].scores[0].Value) == GlobalVariable.Round_Max_Score) {
                     print("Spare补中");
                     player2ScoreItems[player2Round].isSpare = true;
                     
@@ -673,7 +673,7 @@ public class VSPlayerManage : MonoBehaviour {
             //一投
             if (player2TempNumBowl == 1) {
                 //Strike
-                if (score == 10) {
+                if (score == GlobalVariable.Round_Max_Score) {
                     print("Strike全中");
                     player2ScoreItems[player2Round].isStrike = true;
                     
@@ -699,7 +699,7 @@ public class VSPlayerManage : MonoBehaviour {
                 //判断第一球是否Strike
                 if (!player2ScoreItems[player2Round].isStrike) {
                     //Spare
-                    if ((player2ScoreItems[player2Round].scores[0].Value + score) == 10) {
+                    if ((player2ScoreItems[player2Round].scores[0].Value + score) == GlobalVariable.Round_Max_Score) {
                         print("Spare补中");
                         player2ScoreItems[player2Round].isSpare = true;
 
@@ -727,7 +727,7 @@ public class VSPlayerManage : MonoBehaviour {
                     }
                 }
                 else {
-                    if (score == 10) {
+                    if (score == GlobalVariable.Round_Max_Score) {
                         EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips,"strike");
                         
                         //清除瓶子对象
