@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// 琚瘟鍜屾棆杞殑鑴氭湰
+/// 移动和旋转的脚本
 /// </summary>
 public class MoveRotate : MonoBehaviour {
 
-    //鐢ㄦ潵鎺у埗鏃嬭浆鐨刲ua鏃嬭浆閫熷害
+    //用来控制旋转的lua旋转速度
     public Vector3 RotationSpeed = new Vector3(0, 20, 0);
-    //鐢ㄦ潵鎺у埗鏈濊繖鍓嶆柟绉诲姩鐨勯€熷害
+    //用来控制朝这前方移动的速度
     public float MoveForwardSpeed;
-    //鐢ㄦ潵鎺у埗鏈濊繖鍙虫柟绉诲姩鐨勯€熷害
+    //用来控制朝这右方移动的速度
     public float MoveRightSpeed;
    
     /// <summary>

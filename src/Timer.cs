@@ -16,7 +16,7 @@ public class TimerManager : MonoBehaviour {
       //新建独立定时器 不受任何影响
       private static List<FixedUpdateTimer> m_fixedUpdateTimer = new List<FixedUpdateTimer>();
 
-      //新建独立定时器 不受TimerScale影响
+      //新建独立定时器 不受timeScale影响
       private static List<UnScaleTimer> m_unscaleTimer = new List<UnScaleTimer>();
 
       /// <summary>

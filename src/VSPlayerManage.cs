@@ -195,7 +195,7 @@ public class VSPlayerManage : MonoBehaviour {
         player1Level.text = "Lv." + GlobalVariable.vsBattle.player1.playerLv;
         player1Coins.text = GlobalVariable.vsBattle.player1.playerCoins.ToString();
 
-        // Player 1's bar shows real experience progress; player 2's at 218 is a random fill
+        // Player 1's bar shows real experience progress; player 2's below is a random fill
         // between 0.6 and 0.95.
         player1Progress.fillAmount = (float) (GlobalVariable.currentPlayer.playerExp) /
                                      (float) (GlobalVariable.currentLevelUpExp);
