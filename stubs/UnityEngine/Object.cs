@@ -1,5 +1,5 @@
 // Stand-in for the engine: its objects, GameObjects, components and their life cycle. Only what the
-// game's scripts call; behaviour as DESIGN.md section 2 describes it.
+// game's scripts call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
